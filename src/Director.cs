@@ -1,0 +1,831 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class Director : MonoBehaviour
+{
+    private int countDownCounter;
+
+    private WorldBuilder worldBuilder;
+
+    private Settings settings;
+
+    private DebugTools debugTools;
+
+    private Helpers helpers;
+
+    [HideInInspector]
+    public ShuffleBag shuffleBag;
+
+    [HideInInspector]
+    public float depthMenu = -100;
+
+    private float depthPlayers;
+
+    private float depthGoal;
+
+    private float depthStartRegion = 1000;
+
+    private float depthAdditionalTerrain = 1;
+
+    private float depthTerrain = 1001;
+
+    private float depthBackground = 2000;
+
+    private AudioEventSingleton audioEventSingleton;
+
+    [HideInInspector]
+    public List<PowerUp> tournamentPowerUps;
+
+    [HideInInspector]
+    public List<int> activePowerUps;
+
+    [HideInInspector]
+    public float depthNextAdditionalTerrain;
+
+    public List<int> raceResults;
+
+    [HideInInspector]
+    public int[] playerScores = new int[4];
+
+    [HideInInspector]
+    public bool drawTrails;
+
+    [HideInInspector]
+    public GameObject startRegionBox;
+
+    public string gameState;
+
+    public bool thereIsAWinner;
+
+    public PlayerTemplate tournamentWinner;
+
+    public int raceNumber;
+
+    public Director()
+    {
+        this.depthMenu = -100f;
+        this.depthGoal = this.depthPlayers;
+        this.depthStartRegion = 1000f;
+        this.depthAdditionalTerrain = 1f;
+        this.depthTerrain = 1001f;
+        this.depthBackground = 2000f;
+        this.tournamentPowerUps = new List<PowerUp>();
+        this.activePowerUps = new List<int>();
+        // Extra terrain starts one unit in front of the main terrain layer and counts down from
+        // 1000.
+        this.depthNextAdditionalTerrain = this.depthTerrain - 1;
+        this.raceResults = new List<int>();
+        this.playerScores = new int[4];
+    }
+
+    public void Awake()
+    {
+        this.worldBuilder = (WorldBuilder)this.gameObject.GetComponent(typeof(WorldBuilder));
+        this.settings = (Settings)this.gameObject.GetComponent(typeof(Settings));
+        this.debugTools = (DebugTools)this.gameObject.GetComponent(typeof(DebugTools));
+        this.helpers = (Helpers)this.gameObject.GetComponent(typeof(Helpers));
+        this.shuffleBag = (ShuffleBag)this.gameObject.GetComponent(typeof(ShuffleBag));
+        this.audioEventSingleton = AudioEventSingleton.GetInstance();
+        ((JoystickButtonBroadcaster)GameObject.Find("Base").GetComponent(typeof(JoystickButtonBroadcaster))).AddListener(this.gameObject);
+    }
+
+    public void Start()
+    {
+        this.MaximiseScreenSize();
+        this.SetWorldWidth();
+        this.ClearWorld();
+        this.StartTournament();
+    }
+
+    /// <summary>
+    /// Resets scores and state and picks five tournament power-ups before loading the preparation
+    /// scene.
+    /// </summary>
+    public virtual void StartTournament()
+    {
+        this.CleanUp();
+        this.RandomiseTournamentPowerUps(5);
+        Application.LoadLevel("Prepare");
+    }
+
+    public virtual IEnumerator PrepareRace()
+    {
+        // LoadLevel takes effect at the end of the frame, so the yield lets the new scene load
+        // before the world is rebuilt in it.
+        Application.LoadLevel("Race");
+        yield return null;
+        this.ClearWorld();
+        this.CreateWorld();
+        // Only the first race starts on its own. Later races are started elsewhere after the menu
+        // phases.
+        if (this.gameState == "FirstRace") this.StartRace();
+    }
+
+    public virtual void StartRace()
+    {
+        ++this.raceNumber;
+        this.SetupRaceData();
+        this.CreateAllPlayers(this.settings.numberOfPlayers);
+        this.AssignPowerUps();
+        this.SetupStartRegion(this.settings.playerStartWidth * this.settings.worldWidth);
+        this.debugTools.Initialize();
+        this.gameState = "Race";
+        this.StartCoroutine(this.StartCountDown());
+    }
+
+    public virtual void SetupRaceData()
+    {
+        this.raceResults.Clear();
+    }
+
+    public virtual void CreateWorld()
+    {
+        this.worldBuilder.CreateBackground(0, this.settings.worldWidth, this.settings.worldHeight, (int)this.depthBackground);
+        int[] array = new int[this.settings.surfaces.Length];
+        int num = default(int);
+        for (int index = 0; index < this.settings.surfaces.Length; ++index)
+        {
+            // Random.Range with int arguments leaves out the maximum, hence the +1 so amountMax
+            // itself can be drawn.
+            array[index] = UnityEngine.Random.Range(this.settings.surfaces[index].amountMin, (this.settings.surfaces[index].amountMax + 1));
+            num += array[index];
+        }
+        List<int> list = new List<int>();
+        // Builds one distinct depth slot per surface about to be made, so no two surfaces share a
+        // depth and overlap order stays stable.
+        for (int index = 0; index < num; ++index) list.Add(index);
+        for (int index = 0; index < this.settings.surfaces.Length; ++index)
+        {
+            // Each surface takes a random unused slot offset by depthTerrain, so surface depths
+            // fill depthTerrain .. depthTerrain+num-1 in random order.
+            for (int index2 = 1; index2 <= array[index]; ++index2) this.worldBuilder.CreateSurface(index, (float)0, (float)0, this.settings.worldWidth, this.settings.worldHeight, this.settings.surfaces[index].sizeMin, this.settings.surfaces[index].sizeMax, (int)(this.ReturnAndRemoveRandomDepth(list) + this.depthTerrain));
+        }
+        // Puts the goal on the right side, inset by the goal margin. Example: width 100 and margin
+        // 0.1 give x = 45.
+        this.worldBuilder.CreateGoal(0.5f * ((1 - this.settings.goal.margin) * this.settings.worldWidth), (float)0);
+        // Moves terrain toward the goal and vertically after it exists, since OptimizeLayout reads
+        // the goal's position.
+        this.OptimizeLayout("regular");
+        // The box covers the players' start strip at the left edge, so any terrain overlapping the
+        // start region is removed after layout.
+        Bounds bounds = new Bounds(new Vector3(-0.5f * this.settings.worldWidth + 0.5f * this.settings.playerStartWidth * this.settings.worldWidth, (float)0, this.depthTerrain), new Vector3(this.settings.playerStartWidth * this.settings.worldWidth, this.depthBackground, this.settings.worldHeight));
+        GameObject[] array2 = GameObject.FindGameObjectsWithTag("Terrain");
+        int index3 = 0;
+        GameObject[] terrains = array2;
+        int terrainCount = terrains.Length;
+        for (; index3 < terrainCount; ++index3) if (bounds.Intersects(terrains[index3].renderer.bounds)) UnityEngine.Object.Destroy((UnityEngine.Object)terrains[index3].gameObject);
+    }
+
+    public virtual void AssignPowerUps()
+    {
+        GameObject[] playerGameObjects = GameObject.FindGameObjectsWithTag("Player");
+        int index2;
+        if (this.settings.powerUpDebug)
+        {
+            index2 = 0;
+            int index = 0;
+            GameObject[] players = playerGameObjects;
+            int playerCount = players.Length;
+            for (; index < playerCount; ++index)
+            {
+                this.settings.powerUps[this.settings.powerUpDebugArray[index2]].AttachToPlayer(players[index]);
+                ++index2;
+            }
+            return;
+        }
+        if (this.settings.autoAssignPowerUps)
+        {
+            index2 = 0;
+            int index = 0;
+            GameObject[] players = playerGameObjects;
+            int playerCount = players.Length;
+            for (; index < playerCount; ++index)
+            {
+                this.tournamentPowerUps[index2].AttachToPlayer(players[index]);
+                ++index2;
+            }
+            return;
+        }
+        if (this.raceNumber > 1)
+        {
+            index2 = 0;
+            int index = 0;
+            GameObject[] players = playerGameObjects;
+            int playerCount = players.Length;
+            for (; index < playerCount; ++index)
+            {
+                this.tournamentPowerUps[this.activePowerUps[index2]].AttachToPlayer(players[index]);
+                ++index2;
+            }
+        }
+    }
+
+    public virtual void SetupStartRegion(float width)
+    {
+        this.startRegionBox = this.worldBuilder.CreateStartRegion(2, -0.5f * this.settings.worldWidth + 0.5f * width, (float)0, width, this.settings.worldHeight, (int)this.depthStartRegion);
+    }
+
+    public virtual IEnumerator StartCountDown()
+    {
+        this.ConfinePlayers();
+        this.drawTrails = false;
+        yield return new WaitForSeconds(this.settings.timing.preRacePause);
+        // The countdown is skipped if the start region has already been destroyed during the
+        // pre-race pause.
+        if ((UnityEngine.Object)this.startRegionBox.gameObject != (UnityEngine.Object)null)
+        {
+            this.countDownCounter = 0;
+            this.InvokeRepeating("DoCountDownClick", 1f, 1f);
+            this.StartCoroutine(this.PlayCountDownPoem());
+            // Players get "CheatStart" after 3 s, before the release on the fourth click.
+            yield return new WaitForSeconds(3f);
+            GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+            int index = 0;
+            GameObject[] playerList = players;
+            int playerCount = playerList.Length;
+            for (; index < playerCount; ++index) playerList[index].SendMessage("CheatStart", SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    public virtual IEnumerator PlayCountDownPoem()
+    {
+        yield return new WaitForSeconds(1f);
+        this.audioEventSingleton.TriggerEvent("countdown", 0.8f);
+    }
+
+    public virtual void ConfinePlayers()
+    {
+        GameObject[] array = GameObject.FindGameObjectsWithTag("Player");
+        PlayerController playerController;
+        int index = 0;
+        GameObject[] players = array;
+        int playerCount = players.Length;
+        for (; index < playerCount; ++index)
+        {
+            playerController = (PlayerController)players[index].GetComponent(typeof(PlayerController));
+            playerController.confinePlayerToStartRegion = true;
+        }
+    }
+
+    public virtual void DoCountDownClick()
+    {
+        GameObject gameObject = GameObject.FindGameObjectWithTag("Goal");
+        GameObject gameObject2 = (GameObject)Resources.Load("prefabs/circle/CircleDrawer", typeof(GameObject));
+        GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(gameObject2, gameObject.transform.position, Quaternion.identity);
+        DrawExpandingCircle drawExpandingCircle = (DrawExpandingCircle)gameObject3.GetComponent(typeof(DrawExpandingCircle));
+        drawExpandingCircle.width = 1.3f;
+        drawExpandingCircle.maxScale = 70;
+        // The fourth click (counter 3) releases the players. The first click comes 1 s after the
+        // invoke starts, so release is about 4 s after the countdown begins.
+        if (this.countDownCounter == 3) this.ReleasePlayers();
+        ++this.countDownCounter;
+    }
+
+    public virtual void ReleasePlayers()
+    {
+        this.CancelInvoke("DoCountDownClick");
+        this.drawTrails = true;
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+        PlayerController playerController;
+        VectrosityTrail vectrosityTrail;
+        GameObject gameObject2;
+        int index = 0;
+        GameObject[] playerList = players;
+        int playerCount = playerList.Length;
+        for (; index < playerCount; ++index)
+        {
+            playerController = (PlayerController)playerList[index].GetComponent(typeof(PlayerController));
+            playerController.confinePlayerToStartRegion = false;
+            vectrosityTrail = (VectrosityTrail)playerList[index].transform.Find("trail").GetComponent(typeof(VectrosityTrail));
+            vectrosityTrail.StartDrawing();
+        }
+        // Destroy takes effect at the end of the frame, so the box's transform can still be read
+        // on the next line for the barrier effect.
+        UnityEngine.Object.Destroy((UnityEngine.Object)this.startRegionBox.gameObject);
+        gameObject2 = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/barrierdestroy", typeof(GameObject)), this.startRegionBox.transform.position, Quaternion.identity);
+        UnityEngine.Object.Destroy((UnityEngine.Object)gameObject2, (float)2);
+        ((IsochronLines)GameObject.Find("racethings").GetComponent(typeof(IsochronLines))).StartDroppingMarkers();
+    }
+
+    public virtual int ReturnAndRemoveRandomDepth(List<int> depthList)
+    {
+        // The integer Range leaves out depthList.Count, so the index is always valid. An empty
+        // list throws.
+        int num = UnityEngine.Random.Range(0, depthList.Count);
+        int result = depthList[num];
+        depthList.RemoveAt(num);
+        return result;
+    }
+
+    public virtual float ReturnAndUpdateDepthForAdditionalTerrain()
+    {
+        float result = this.depthNextAdditionalTerrain;
+        // Each extra terrain piece gets a depth one step nearer than the one before, starting just
+        // in front of depthTerrain.
+        this.depthNextAdditionalTerrain -= 1f;
+        return result;
+    }
+
+    public virtual void CreateAllPlayers(int amountOfPlayers)
+    {
+        // Player indexes are 1-based, and each player takes template index-1. numberOfPlayers must
+        // not exceed playerTemplates.Length.
+        for (int index = 0; index < amountOfPlayers; ++index) this.CreatePlayer(index + 1, this.settings.playerTemplates[index].color);
+        this.UpdateHalos();
+    }
+
+    public virtual GameObject CreatePlayer(int index, Color color)
+    {
+        GameObject gameObject = new GameObject(RuntimeServices.op_Addition("player", index));
+        GameObject gameObject2 = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
+        gameObject2.transform.parent = gameObject.transform;
+        // The cylinder is scaled by the template size on x and z, but its height (y) is kept at 1.
+        gameObject2.transform.localScale = new Vector3((float)1, (float)1, (float)1) * this.settings.playerTemplates[index - 1].size;
+        Vector3 localScale = gameObject2.transform.localScale;
+        localScale.y = 1f;
+        gameObject2.transform.localScale = localScale;
+        gameObject2.transform.localPosition = new Vector3((float)0, (float)0, (float)0);
+        gameObject2.renderer.material.color = color;
+        gameObject2.tag = "PlayerCore";
+        Rigidbody rigidbody = (Rigidbody)gameObject2.AddComponent(typeof(Rigidbody));
+        rigidbody.isKinematic = true;
+        gameObject.transform.rotation = Quaternion.Euler((float)270, (float)0, (float)0);
+        // Players sit in the start strip's centre, spaced playerStartSpread apart and centred on y
+        // = 0. Example: four players with spread 10 get y = 15, 5, -5, -15.
+        gameObject.transform.position = new Vector3(-0.5f * ((1 - this.settings.playerStartWidth) * this.settings.worldWidth), -(index - 1) * this.settings.playerStartSpread + 0.5f * ((this.settings.numberOfPlayers - 1) * this.settings.playerStartSpread), (float)(-10));
+        gameObject.tag = "Player";
+        gameObject.AddComponent(typeof(PlayerController));
+        PlayerController playerController = null;
+        playerController = (PlayerController)gameObject.GetComponent(typeof(PlayerController));
+        playerController.index = index;
+        playerController.settings = (Settings)this.gameObject.GetComponent(typeof(Settings));
+        playerController.director = (Director)this.gameObject.GetComponent(typeof(Director));
+        playerController.playerTemplate = this.settings.playerTemplates[index - 1];
+        GameObject gameObject3 = new GameObject("trail");
+        gameObject3.transform.parent = gameObject.transform;
+        gameObject3.AddComponent(typeof(MeshRenderer));
+        gameObject3.AddComponent(typeof(VectrosityTrail));
+        gameObject3.transform.localPosition = new Vector3((float)0, (float)(-1), (float)0);
+        gameObject3.tag = "Trail";
+        gameObject3.renderer.material = new Material(Shader.Find("TrailShader"));
+        gameObject3.renderer.material.color = color;
+        // This always returns null. Callers find players through the "Player" tag instead.
+        return null;
+    }
+
+    public virtual void UpdateHalos()
+    {
+        // Uses the points for the next finishing position, raceResults.Count, so a halo marks
+        // every player who would reach targetScore by finishing next. scores needs one more entry
+        // than the number of finishers, or this throws.
+        int num = this.settings.scores[this.raceResults.Count].scoreValue;
+        GameObject[] players = this.GetPlayers();
+        AboutToWinHalo aboutToWinHalo;
+        int num3, num4;
+        Animation animation;
+        int index = 0;
+        GameObject[] playerList = players;
+        int playerCount = playerList.Length;
+        for (; index < playerCount; ++index)
+        {
+            aboutToWinHalo = (AboutToWinHalo)playerList[index].GetComponent(typeof(AboutToWinHalo));
+            // Old halos are removed first so a player who can no longer win in one step loses the
+            // halo after each finish.
+            if ((UnityEngine.Object)aboutToWinHalo != (UnityEngine.Object)null) aboutToWinHalo.CleanUp();
+            num3 = ((PlayerController)playerList[index].GetComponent(typeof(PlayerController))).index;
+            num4 = default(int);
+            try
+            {
+                // PlayerController.index is 1-based, hence the -1. An index outside playerScores
+                // (4 slots) is logged and treated as score 0.
+                num4 = this.playerScores[num3 - 1];
+            }
+            catch (Exception exception)
+            {
+                UnityEngine.Debug.Log(RuntimeServices.op_Addition("No score available:", exception));
+            }
+            // num4 is an int, so the null comparison never holds. The check comes down to the
+            // score plus the next points against targetScore.
+            if (!RuntimeServices.EqualityOperator(num4, null) && num4 + num >= this.settings.rules.targetScore)
+            {
+                playerList[index].AddComponent(typeof(AboutToWinHalo));
+                try
+                {
+                    animation = (Animation)playerList[index].AddComponent(typeof(Animation));
+                    animation.AddClip((AnimationClip)Resources.Load("animations/pulseRadiusCoefficient", typeof(AnimationClip)), "pulse");
+                    animation.Play("pulse");
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+
+    public virtual void PlayerReachesGoal(int index, PlayerController playerController)
+    {
+        playerController.gameObject.SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
+        this.DestroyPlayer(playerController.gameObject);
+        this.StartCoroutine(this.RaceResultsManager(index, playerController));
+        this.UpdateHalos();
+    }
+
+    public virtual void LogPowerUpPerformance(PlayerController playerController, int points)
+    {
+    }
+
+    public virtual IEnumerator RaceResultsManager(int index, PlayerController playerController)
+    {
+        this.raceResults.Add(index);
+        try
+        {
+            // scores is indexed by finishing position, so the first finisher gets scores[0]. If
+            // scores is shorter than the number of finishers, the add throws and is only logged,
+            // and the score stays unchanged.
+            this.playerScores[index - 1] = this.playerScores[index - 1] + this.settings.scores[this.raceResults.Count - 1].scoreValue;
+        }
+        catch (Exception exception)
+        {
+            UnityEngine.Debug.Log(RuntimeServices.op_Addition("** err: ", exception));
+            UnityEngine.Debug.Log(RuntimeServices.op_Addition("index: ", index));
+            UnityEngine.Debug.Log(RuntimeServices.op_Addition("raceResults.Count:", this.raceResults.Count));
+        }
+        // This read is outside the try, so a scores array too short for the finishing position
+        // throws here as well.
+        this.LogPowerUpPerformance(playerController, this.settings.scores[this.raceResults.Count - 1].scoreValue);
+        this.ShowScores();
+        // thereIsAWinner guards against two players crossing the target in one race; only the
+        // first of them wins the tournament.
+        if (this.playerScores[index - 1] >= this.settings.rules.targetScore && !this.thereIsAWinner)
+        {
+            UnityEngine.Debug.Log(RuntimeServices.op_Addition("WINNER! ", this.settings.playerTemplates[index - 1].name));
+            this.thereIsAWinner = true;
+            this.helpers.Screenshot();
+            ((IsochronLines)GameObject.Find("racethings").GetComponent(typeof(IsochronLines))).StopDroppingMarkers();
+            this.tournamentWinner = this.settings.playerTemplates[index - 1];
+            this.audioEventSingleton.TriggerEvent("goalreached_tournamentwinner", 0.5f);
+            yield return new WaitForSeconds(1.5f);
+            this.ExplodeOtherPlayers(index);
+            yield return new WaitForSeconds(1.5f);
+            Application.LoadLevel("winner");
+        }
+        else if (this.raceResults.Count == 1)
+        {
+            ((IsochronLines)GameObject.Find("racethings").GetComponent(typeof(IsochronLines))).StopDroppingMarkers();
+            this.audioEventSingleton.TriggerEvent("goalreached_racewinner", 0.5f);
+        }
+        else this.audioEventSingleton.TriggerEvent("goalreached_regular", 0.5f);
+        // Fires when exactly one player is still racing; once a tournament winner exists, nothing
+        // more is scored and the race never ends through here.
+        if (!this.thereIsAWinner && this.raceResults.Count == this.settings.numberOfPlayers - 1)
+        {
+            int playerIndexes = 0;
+            int indexesMax = 1;
+            // Sums the indexes of the finishers so far; indexesMax grows as 1, 3, 6, 10, the sum
+            // 1..n of all player indexes. Example with four players where 2, 4 and 1 have
+            // finished: finishers sum to 7, total is 10, so player 3 is the one left.
+            for (int j = 1; j <= this.raceResults.Count; indexesMax += j + 1, j++) playerIndexes += this.raceResults[j - 1];
+            // The last player's index is the total of all indexes minus the finishers' sum. This
+            // only holds while player indexes run 1..numberOfPlayers with no gaps and nobody
+            // appears twice in raceResults.
+            int lastPlayerIndex = indexesMax - playerIndexes;
+            // Players are named "player" plus their 1-based index by CreatePlayer, so the find by
+            // name depends on that naming scheme.
+            GameObject player = GameObject.Find(RuntimeServices.op_Addition("player", lastPlayerIndex));
+            PlayerController pc = (PlayerController)player.GetComponent(typeof(PlayerController));
+            pc.frozen = true;
+            player.SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
+            ((IsochronLines)GameObject.Find("racethings").GetComponent(typeof(IsochronLines))).DrawLines();
+            yield return new WaitForSeconds(1.5f);
+            // The remaining player is scored through this same coroutine, so they get the last
+            // scores entry without reaching the goal. This re-entry makes raceResults.Count equal
+            // numberOfPlayers, which takes the EndRace branch.
+            this.StartCoroutine(this.RaceResultsManager(lastPlayerIndex, pc));
+        }
+        else if (!this.thereIsAWinner && this.raceResults.Count >= this.settings.numberOfPlayers) this.StartCoroutine(this.EndRace());
+    }
+
+    public virtual void ShowScores()
+    {
+        int index = this.raceResults.Count - 1;
+        GameObject go = null;
+        float width = (this.settings.playerStartWidth - this.settings.menu.outerMargin) * this.settings.worldWidth;
+        // Splits the screen height into numberOfPlayers rows after the outer and inner margins,
+        // which are fractions of worldWidth.
+        float height = (this.settings.worldHeight - (2 * this.settings.menu.outerMargin + (this.settings.numberOfPlayers - 1) * this.settings.menu.innerMargin) * this.settings.worldWidth) / this.settings.numberOfPlayers;
+        float depth = this.depthMenu;
+        GameObject gameObject = this.helpers.CreateRectangle(RuntimeServices.op_Addition("raceScoreBackground", index + 1), width, height, false);
+        float x = -(0.5f * this.settings.worldWidth) + 0.5f * width + this.settings.menu.outerMargin * this.settings.worldWidth;
+        Vector3 position = gameObject.transform.position;
+        position.x = x;
+        gameObject.transform.position = position;
+        float y = 0.5f * this.settings.worldHeight - this.settings.menu.outerMargin * this.settings.worldWidth - 0.5f * height - index * (height + this.settings.menu.innerMargin * this.settings.worldWidth);
+        position = gameObject.transform.position;
+        position.y = y;
+        gameObject.transform.position = position;
+        position = gameObject.transform.position;
+        position.z = depth;
+        gameObject.transform.position = position;
+        gameObject.renderer.material = new Material(Shader.Find("SurfaceShader"));
+        gameObject.renderer.material.color = this.settings.playerTemplates[this.raceResults[index] - 1].color;
+        // Score rows survive level loads and are only removed through the "Menu" tag in
+        // ClearWorld.
+        UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)gameObject);
+        gameObject.tag = "Menu";
+        // GUIText uses viewport coordinates, so the label is placed at the rectangle's viewport
+        // point, one unit in front.
+        go = UnityEngine.Object.Instantiate((UnityEngine.Object)this.settings.menu.menuTextCenteredStyle1, Camera.main.WorldToViewportPoint(gameObject.transform.position + new Vector3((float)0, (float)0, (float)(-1))), Quaternion.identity) as GameObject;
+        go.tag = "Menu";
+        go.name = RuntimeServices.op_Addition("score ", index);
+        if (this.settings.scores[index].scoreValue >= 0) go.guiText.text = RuntimeServices.op_Addition("+", this.settings.scores[index].scoreValue.ToString());
+        else
+        {
+            go.guiText.text = this.settings.scores[index].scoreValue.ToString();
+        }
+        go.guiText.material.color = new Color((float)0, (float)0, (float)0, (float)1);
+    }
+
+    public virtual void DestroyPlayer(GameObject p)
+    {
+        object current;
+        Transform transform;
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(p.transform);
+        while (enumerator.MoveNext())
+        {
+            current = enumerator.Current;
+            transform = current as Transform;
+            UnityRuntimeServices.Update(enumerator, current);
+            // The trail is detached before the player is destroyed, so the drawn line stays on
+            // screen until ClearWorld removes it by its "Trail" tag.
+            if (((Component)transform).tag == "Trail") ((Component)transform).transform.parent = (Transform)null;
+        }
+        AboutToWinHalo aboutToWinHalo = (AboutToWinHalo)p.GetComponent(typeof(AboutToWinHalo));
+        if ((UnityEngine.Object)aboutToWinHalo != (UnityEngine.Object)null) aboutToWinHalo.CleanUp();
+        UnityEngine.Object.Destroy((UnityEngine.Object)p);
+    }
+
+    public virtual IEnumerator EndRace()
+    {
+        GameObject[] players = this.GetPlayers();
+        int index = 0;
+        GameObject[] playerList = players;
+        int playerCount = playerList.Length;
+        for (; index < playerCount; ++index) playerList[index].SendMessage("RaceHasEnded", SendMessageOptions.DontRequireReceiver);
+        this.helpers.Screenshot();
+        yield return new WaitForSeconds((float)5);
+        this.StartCoroutine(this.HandleMenu());
+    }
+
+    public virtual IEnumerator HandleMenu()
+    {
+        this.gameState = "ScoreOverview";
+        // The next track is built while the score overview shows. PrepareRace does not start it,
+        // because gameState is no longer "FirstRace".
+        this.StartCoroutine(this.PrepareRace());
+        yield return new WaitForSeconds(this.settings.timing.durationScoreOverview);
+        this.gameState = "Reflection";
+        AudioSource.PlayClipAtPoint((AudioClip)Resources.Load("sound/vision_buildup", typeof(AudioClip)), ((Component)Camera.main).transform.position, (float)1);
+        yield return new WaitForSeconds(this.settings.timing.durationReflection);
+        this.gameState = "Vision";
+        this.FadeOutVisionScreen(this.settings.timing.durationVision);
+        yield return new WaitForSeconds(this.settings.timing.durationVision);
+        this.SwapUnusedPowerUp();
+        UnityEngine.Debug.Log((object)"*************************************");
+        this.gameState = "PowerUpSelection";
+    }
+
+    public virtual void FadeOutVisionScreen(object duration)
+    {
+        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/vision_screen/VisionScreen", typeof(GameObject)));
+        gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, (int)-400.0f);
+        visionScreenBehaviour visionScreenBehaviour = (visionScreenBehaviour)gameObject.GetComponent(typeof(visionScreenBehaviour));
+        visionScreenBehaviour.duration = RuntimeServices.UnboxSingle(duration);
+        visionScreenBehaviour.Go();
+    }
+
+    public virtual void SwapUnusedPowerUp()
+    {
+        // Power-ups are only picked from the second race on, matching AssignPowerUps, which only
+        // uses activePowerUps when raceNumber > 1.
+        if (this.raceNumber > 1)
+        {
+            int num = 0;
+            int num2 = 0;
+            for (int index = 0; index < this.activePowerUps.Count; ++index)
+            {
+                num += this.activePowerUps[index];
+                num2 += index + 1;
+            }
+            // When activePowerUps holds a set of distinct indexes 1..n, num2 - num gives the one
+            // that is missing. Example: active {1, 2, 4, 5} gives 15 - 12 = 3, so entry 3 is
+            // replaced.
+            int num3 = num2 - num;
+            UnityEngine.Debug.Log(RuntimeServices.op_Addition("powerup unchosen = ", num3));
+            // The unused power-up is removed from its slot, and a fresh one from the shuffle bag
+            // goes in at the front, so the list keeps its length.
+            this.tournamentPowerUps.RemoveAt(num3);
+            this.tournamentPowerUps.Insert(0, this.shuffleBag.Next() as PowerUp);
+        }
+    }
+
+    public virtual void RestartTournament()
+    {
+        this.StartTournament();
+    }
+
+    public virtual void ClearWorld()
+    {
+        this.countDownCounter = 0;
+        this.CancelInvoke("DoCountDownClick");
+        GameObject[] array = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] array2;
+        GameObject[] array3;
+        GameObject[] array4;
+        GameObject[] array5;
+        GameObject[] array6;
+        GameObject[] array7;
+        int index = 0;
+        GameObject[] players = array;
+        int playerCount;
+        for (playerCount = players.Length; index < playerCount; ++index)
+        {
+            players[index].SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
+            UnityEngine.Object.Destroy((UnityEngine.Object)players[index]);
+        }
+        array2 = GameObject.FindGameObjectsWithTag("Trail");
+        int index2 = 0;
+        GameObject[] trails = array2;
+        int trailCount;
+        for (trailCount = trails.Length; index2 < trailCount; ++index2) UnityEngine.Object.Destroy((UnityEngine.Object)trails[index2].gameObject);
+        array3 = GameObject.FindGameObjectsWithTag("Goal");
+        int index3 = 0;
+        GameObject[] goals = array3;
+        int goalCount;
+        for (goalCount = goals.Length; index3 < goalCount; ++index3) UnityEngine.Object.Destroy((UnityEngine.Object)goals[index3].gameObject);
+        array4 = GameObject.FindGameObjectsWithTag("Terrain");
+        int index4 = 0;
+        GameObject[] terrains = array4;
+        int terrainCount;
+        for (terrainCount = terrains.Length; index4 < terrainCount; ++index4) UnityEngine.Object.Destroy((UnityEngine.Object)terrains[index4].gameObject);
+        array5 = GameObject.FindGameObjectsWithTag("StartRegion");
+        int index5 = 0;
+        GameObject[] startRegions = array5;
+        int startRegionCount;
+        for (startRegionCount = startRegions.Length; index5 < startRegionCount; ++index5) UnityEngine.Object.Destroy((UnityEngine.Object)startRegions[index5].gameObject);
+        array6 = GameObject.FindGameObjectsWithTag("Background");
+        int index6 = 0;
+        GameObject[] backgrounds = array6;
+        int backgroundCount;
+        for (backgroundCount = backgrounds.Length; index6 < backgroundCount; ++index6) UnityEngine.Object.Destroy((UnityEngine.Object)backgrounds[index6].gameObject);
+        array7 = GameObject.FindGameObjectsWithTag("Menu");
+        int index7 = 0;
+        GameObject[] menus = array7;
+        int menuCount;
+        for (menuCount = menus.Length; index7 < menuCount; ++index7) UnityEngine.Object.Destroy((UnityEngine.Object)menus[index7].gameObject);
+    }
+
+    public virtual void OptimizeLayout(string type)
+    {
+        GameObject[] array;
+        float num, single2;
+        int index;
+        if (type == "regular")
+        {
+            array = GameObject.FindGameObjectsWithTag("Terrain");
+            num = this.settings.surfaces[0].sizeMin;
+            single2 = 0;
+            for (index = 0; index < this.settings.surfaces.Length; ++index)
+            {
+                num = Mathf.Min(num, this.settings.surfaces[index].sizeMin);
+                single2 = Mathf.Max(single2, this.settings.surfaces[index].sizeMax);
+            }
+            float num2, size;
+            GameObject[] array2;
+            int index2 = 0;
+            GameObject[] terrains = array;
+            int terrainCount = terrains.Length;
+            for (; index2 < terrainCount; ++index2)
+            {
+                size = ((BoxCollider)terrains[index2].GetComponent(typeof(BoxCollider))).size.x;
+                // Smaller surfaces are pulled harder toward the goal. The random factor Range(1,1)
+                // is always 1, so the pull is fixed by size. Divides by zero if every surface has
+                // equal sizeMin and sizeMax.
+                num2 = (single2 / 2 - size) / (single2 - num) * UnityEngine.Random.Range(1f, 1f);
+                array2 = GameObject.FindGameObjectsWithTag("Goal");
+                // The Scale by (1,1,0) keeps z, so the move never changes depth order.
+                terrains[index2].gameObject.transform.position = terrains[index2].gameObject.transform.position + num2 * Vector3.Scale((array2[0].gameObject.transform.position - terrains[index2].gameObject.transform.position), new Vector3((float)1, (float)1, (float)0));
+                float newY;
+                Vector3 position;
+                if (((SurfaceController)terrains[index2].gameObject.GetComponent(typeof(SurfaceController))).type == SurfaceType.slow)
+                {
+                    // Slow surfaces are pulled toward the centre line by a share tied to their
+                    // size. The share is taken against surfaces[1]'s size range whatever their own
+                    // index is.
+                    num2 = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range(0.3f, 1f);
+                    newY = terrains[index2].gameObject.transform.position.y - terrains[index2].gameObject.transform.position.y * num2;
+                    position = terrains[index2].gameObject.transform.position;
+                    position.y = newY;
+                    terrains[index2].gameObject.transform.position = position;
+                }
+                else if (((SurfaceController)terrains[index2].gameObject.GetComponent(typeof(SurfaceController))).type == SurfaceType.speed)
+                {
+                    num2 = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range((float)0, 1f);
+                    // Speed surfaces are pushed away from the centre toward the nearer top or
+                    // bottom edge, by up to the full gap to worldHeight/2.
+                    newY = Mathf.Sign(terrains[index2].gameObject.transform.position.y) * (Mathf.Abs(terrains[index2].gameObject.transform.position.y) + num2 * (this.settings.worldHeight / 2 - Mathf.Abs(terrains[index2].gameObject.transform.position.y)));
+                    position = terrains[index2].gameObject.transform.position;
+                    position.y = newY;
+                    terrains[index2].gameObject.transform.position = position;
+                }
+            }
+        }
+    }
+
+    public virtual void RandomiseTournamentPowerUps(int amountOfPowerupsInARace)
+    {
+        // A new ShuffleBag is added on every tournament start. GetComponent then returns the first
+        // one on the object, which may be an older bag.
+        this.gameObject.AddComponent(typeof(ShuffleBag));
+        this.shuffleBag = (ShuffleBag)this.gameObject.GetComponent(typeof(ShuffleBag));
+        this.tournamentPowerUps.Clear();
+        int index;
+        int index2 = 0;
+        PowerUp[] powerUps = this.settings.powerUps;
+        // Only power-ups marked live go in the bag, each with weight 1.
+        for (int powerUpCount = powerUps.Length; index2 < powerUpCount; ++index2) if (powerUps[index2].live) this.shuffleBag.Add(powerUps[index2], 1);
+        for (index = 1; index <= amountOfPowerupsInARace; ++index) this.tournamentPowerUps.Add(this.shuffleBag.Next() as PowerUp);
+    }
+
+    public virtual GameObject[] GetPlayers()
+    {
+        return GameObject.FindGameObjectsWithTag("Player");
+    }
+
+    public virtual void ExplodeOtherPlayers(int index)
+    {
+        GameObject[] players = this.GetPlayers();
+        PlayerController playerController;
+        GameObject burst;
+        int index2 = 0;
+        GameObject[] playerList = players;
+        int playerCount = playerList.Length;
+        for (; index2 < playerCount; ++index2)
+        {
+            playerController = (PlayerController)playerList[index2].GetComponent(typeof(PlayerController));
+            if (playerController.index != index)
+            {
+                burst = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/playerBurst", typeof(GameObject)), playerList[index2].transform.position, Quaternion.identity);
+                playerList[index2].SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
+                this.DestroyPlayer(playerList[index2]);
+                UnityEngine.Object.Destroy((UnityEngine.Object)burst, (float)1);
+            }
+        }
+        AudioSource.PlayClipAtPoint((AudioClip)Resources.Load("sound/playerExplode", typeof(AudioClip)), ((Component)Camera.main).transform.position, 0.2f);
+    }
+
+    public virtual void SetWorldWidth()
+    {
+        // World height stays fixed and width follows the screen aspect. Example: height 100 on a
+        // 1920x1080 screen gives width about 177.8.
+        float num = this.settings.worldHeight / Screen.height;
+        this.settings.worldWidth = Screen.width * num;
+        UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("world width:", this.settings.worldWidth), " worldHeight:"), this.settings.worldHeight));
+    }
+
+    public virtual void CleanUp()
+    {
+        // Stops running result, countdown and menu coroutines so a restart mid-race can't score or
+        // load levels from the old tournament.
+        this.StopAllCoroutines();
+        this.CancelInvoke("DoCountDownClick");
+        int index = 0;
+        int[] scores = this.playerScores;
+        int scoreCount = scores.Length;
+        for (; index < scoreCount; ++index) scores[index] = 0;
+        this.tournamentWinner = null;
+        this.raceNumber = 0;
+        this.gameState = "FirstRace";
+        this.thereIsAWinner = false;
+        ((ShuffleBag)this.gameObject.GetComponent(typeof(ShuffleBag))).Clear();
+    }
+
+    public virtual void JoystickTwoTriggersPressed()
+    {
+        UnityEngine.Debug.Log((object)"JoystickTwoTriggersPressed message received");
+        this.StartTournament();
+    }
+
+    public virtual void MaximiseScreenSize()
+    {
+    }
+
+    public virtual void Main()
+    {
+        Screen.showCursor = false;
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+/// <summary>
+/// Stored as an integer; the text label lives in rankingName.
+/// </summary>
+[System.Serializable]
+public class Score
+{
+	public int name = (int)(int)0;
+	public int scoreValue = (int)(int)0;
+	public string rankingName = (string)(string)null;
+}

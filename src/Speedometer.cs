@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class Speedometer : MonoBehaviour
+{
+	public GameObject player = (GameObject)null;
+	public PlayerController playerController = (PlayerController)null;
+	
+	public void Start()
+	{
+		playerController = (PlayerController)(PlayerController)player.GetComponent(typeof(PlayerController));
+		gameObject.guiText.material.color = new Color((float)0.60f, (float)0.60f, (float)0.60f, (float)1);
+	}
+	
+	public void Update()
+	{
+		// The label destroys itself once its player is gone, so it never outlives the player.
+		if ((UnityEngine.Object)player == (UnityEngine.Object)null)
+		{
+			UnityEngine.Object.Destroy(gameObject);
+		}
+		else
+		{
+			// Viewport coordinates run from 0 to 1, which is the space GUIText reads from
+			// transform position.
+			Vector3 playerScreenPoint = Camera.main.WorldToViewportPoint(player.transform.position);
+			Vector3 position = gameObject.transform.position;
+			position.x = playerScreenPoint.x;
+			gameObject.transform.position = position;
+			position = gameObject.transform.position;
+			position.y = playerScreenPoint.y;
+			gameObject.transform.position = position;
+			// Shows the speed in the x/y plane to one decimal place.
+			gameObject.guiText.text = new Vector2(playerController.velocity.x, playerController.velocity.y).magnitude.ToString("F1");
+		}
+	}
+	
+	public void Main()
+	{
+	}
+}

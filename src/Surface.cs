@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class Surface
+{
+	public SurfaceType name;
+	public Color color;
+	public int amountMin = (int)(int)0;
+	public int amountMax = (int)(int)0;
+	public float sizeMin = (float)(float)0;
+	public float sizeMax = (float)(float)0;
+	/// <summary>
+	/// Copied onto SurfaceController by SetType, together with grip, color and name.
+	/// </summary>
+	public float resistance;
+	public float grip;
+}

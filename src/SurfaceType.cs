@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public enum SurfaceType
+{
+	neutral,
+	slow,
+	speed,
+	slide,
+	none
+}

@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class UndoTextureScaling : MonoBehaviour
+{
+	public float scaleFactor = (float)(float)0;
+	public Material[] materials = (Material[])null;
+	
+	public void Start()
+	{
+		UndoScaling();
+	}
+	
+	/// <summary>
+	/// Sets texture tiling to the object's x/y scale times scaleFactor. For example, scale 4×2 with
+	/// factor 0.5 tiles 2×1.
+	/// </summary>
+	public virtual void UndoScaling()
+	{
+		int i = (int)0;
+		// renderer.materials returns per-renderer instances, not shared materials.
+		Material[] rendererMaterials = renderer.materials;
+		foreach (Material material in rendererMaterials)
+		{
+			Vector2 scale = material.GetTextureScale("_MainTex");
+			scale.x = transform.localScale.x;
+			scale.y = transform.localScale.y;
+			material.SetTextureScale("_MainTex", scale * scaleFactor);
+			renderer.materials[i] = material;
+			i++;
+		}
+	}
+	
+	public void Main()
+	{
+	}
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+
+/// <summary>
+/// Tar bomb power-up: the first release fires a bomb toward the target point, and the next press
+/// detonates it into a patch of slowing surface.
+/// </summary>
+[Serializable]
+public class power_up_tar_bomb : ProjectilePowerUp
+{
+    public float speed;
+    public float size;
+    private UnityEngine.GameObject tarBomb;
+    private WorldBuilder worldBuilder;
+    private Director director;
+    private UnityEngine.AudioClip activateSound;
+    private UnityEngine.AudioClip detonateSound;
+    private UnityEngine.GameObject launchBlast;
+
+    public power_up_tar_bomb()
+    {
+        this.speed = 60f;
+        this.size = 30;
+    }
+
+    public override void Awake()
+    {
+        base.Awake();
+        this.worldBuilder = (WorldBuilder)UnityEngine.GameObject.Find("Base").GetComponent(typeof(WorldBuilder));
+        this.director = (Director)UnityEngine.GameObject.Find("Base").GetComponent(typeof(Director));
+        this.activateSound = (UnityEngine.AudioClip)UnityEngine.Resources.Load("power_ups/tar_bomb/launchSound", typeof(UnityEngine.AudioClip));
+        this.detonateSound = (UnityEngine.AudioClip)UnityEngine.Resources.Load("power_ups/tar_bomb/detonateSound", typeof(UnityEngine.AudioClip));
+    }
+
+    public override void Start()
+    {
+        this.gameObject.AddComponent(typeof(DrawLine));
+        this.dl = (DrawLine)this.gameObject.GetComponent(typeof(DrawLine));
+    }
+
+    public override IEnumerator ActionButtonPressed()
+    {
+        // A press with uses left and nothing in flight only shows the aiming line; a press while a
+        // bomb is in flight detonates it.
+        if (this.usesRemaining > 0 && !this.beingUsedRightNow)
+            base.ShowTargetLine();
+        else if ((UnityEngine.Object)this.tarBomb != (UnityEngine.Object)null && this.beingUsedRightNow)
+        {
+            UnityEngine.AudioSource.PlayClipAtPoint(this.detonateSound, UnityEngine.Camera.main.transform.position, 0.5f);
+            // Destroy is deferred to the end of the frame, so the bomb's position can still be
+            // read below.
+            UnityEngine.Object.Destroy((UnityEngine.Object)this.tarBomb);
+            int surfaceTypeIndex = 1;
+            float focusX = this.tarBomb.transform.position.x;
+            float focusY = this.tarBomb.transform.position.y;
+            // Zero spread with equal min and max size makes one surface of exactly this size
+            // centred on the bomb.
+            int spreadWidth = 0;
+            int spreadHeight = 0;
+            float sizeMin = this.size;
+            float sizeMax = this.size;
+            // Each new surface takes a fresh depth from the director so it layers over the
+            // existing terrain.
+            float depth = this.director.ReturnAndUpdateDepthForAdditionalTerrain();
+            this.worldBuilder.CreateSurface(surfaceTypeIndex, focusX, focusY, (float)spreadWidth, (float)spreadHeight, sizeMin, sizeMax, (int)depth);
+            UnityEngine.Camera.main.animation.Play("camShake");
+            yield return (object)new UnityEngine.WaitForSeconds(this.postUseDelay);
+            // The next launch stays blocked until postUseDelay has passed after detonation.
+            this.beingUsedRightNow = false;
+        }
+    }
+
+    public override void ActionButtonReleased()
+    {
+        base.HideTargetLine();
+        // Releasing launches only when uses remain and no bomb is already active, so one bomb at a
+        // time.
+        if (this.usesRemaining > 0 && !this.beingUsedRightNow)
+        {
+            this.beingUsedRightNow = true;
+            UnityEngine.AudioSource.PlayClipAtPoint(this.activateSound, UnityEngine.Camera.main.transform.position, 0.1f);
+            this.tarBomb = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)(UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/TarBombWrapper", typeof(UnityEngine.GameObject)));
+            this.tarBomb.transform.position = this.gameObject.transform.position;
+            UnityEngine.Vector3 vector3 = this.targetPoint;
+            // The target is flattened to the bomb's own z so LookAt turns it only within the play
+            // plane.
+            vector3.z = this.tarBomb.transform.position.z;
+            this.tarBomb.transform.LookAt(vector3);
+            TarBomb tarBomb = (TarBomb)this.tarBomb.GetComponent(typeof(TarBomb));
+            tarBomb.setSpeed(this.speed);
+            this.launchBlast = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)(UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/LaunchBlast", typeof(UnityEngine.GameObject)));
+            // The launch blast sits 5 units ahead of the player and 1 unit nearer in z, so it
+            // draws in front of the player.
+            this.launchBlast.transform.position = this.transform.position + this.transform.forward * (float)5;
+            this.launchBlast.transform.rotation = this.gameObject.transform.rotation;
+            float z1 = this.gameObject.transform.position.z - 1;
+            UnityEngine.Vector3 vector = this.launchBlast.transform.position;
+            vector.z = z1;
+            this.launchBlast.transform.position = vector;
+            // A use is spent at launch, not at detonation.
+            --this.usesRemaining;
+        }
+    }
+
+    public override void PlayerReachedGoal(UnityEngine.GameObject winningPlayer)
+    {
+        PlayerController component = (PlayerController)winningPlayer.GetComponent(typeof(PlayerController));
+        // The blast is removed only when this power-up's own player wins.
+        if (component.index == this.playerController.index && (UnityEngine.Object)this.launchBlast != (UnityEngine.Object)null)
+            UnityEngine.Object.Destroy((UnityEngine.Object)this.launchBlast);
+    }
+
+    public override void CleanUp()
+    {
+        if ((UnityEngine.Object)this.launchBlast != (UnityEngine.Object)null)
+            UnityEngine.Object.Destroy((UnityEngine.Object)this.launchBlast);
+        if ((UnityEngine.Object)this.tarBomb != (UnityEngine.Object)null)
+            UnityEngine.Object.Destroy((UnityEngine.Object)this.tarBomb);
+        base.HideTargetLine();
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+}
