@@ -75,7 +75,7 @@ public class Director : MonoBehaviour
         this.depthTerrain = 1001f;
         this.depthBackground = 2000f;
         this.tournamentPowerUps = new List<PowerUp>();
-        this.activePowerUps = new List<int>();
+        this.activePowerUps = new List<int>(new int[4]);
         // Extra terrain starts one unit in front of the main terrain layer and counts down from
         // 1000.
         this.depthNextAdditionalTerrain = this.depthTerrain - 1;
@@ -374,8 +374,7 @@ public class Director : MonoBehaviour
         gameObject3.tag = "Trail";
         gameObject3.renderer.material = new Material(Shader.Find("TrailShader"));
         gameObject3.renderer.material.color = color;
-        // This always returns null. Callers find players through the "Player" tag instead.
-        return null;
+        return gameObject;
     }
 
     public virtual void UpdateHalos()

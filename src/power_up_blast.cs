@@ -51,7 +51,7 @@ public class power_up_blast : UserActivatedPowerUp {
     }
 
 
-	public override IEnumerator ActionButtonPressed () {
+	public virtual IEnumerator ActionButtonPressed () {
         if (usesRemaining > 0 && ! beingUsedRightNow) {
             beingUsedRightNow = true;
             AudioSource.PlayClipAtPoint (activateSound, Camera.main.transform.position, 0.2f);

@@ -57,7 +57,7 @@ public class power_up_blindfold : UserActivatedPowerUp {
         deactivateSound = (AudioClip) Resources.Load("power_ups/blindfold/deactivateSound", typeof(AudioClip));
     }
 
-    public override void ActionButtonPressed () {
+    public virtual void ActionButtonPressed () {
         // The lock is held until ScreenIsGone runs, after the fade-out and postUseDelay.
         if (usesRemaining > 0 && !beingUsedRightNow) {
             beingUsedRightNow = true;
@@ -74,7 +74,7 @@ public class power_up_blindfold : UserActivatedPowerUp {
         }
     }
 
-    public override IEnumerator ScreenIsGone() { // Called by the Screen when it finishes fading out.
+    public virtual IEnumerator ScreenIsGone() { // Called by the Screen when it finishes fading out.
             yield return new WaitForSeconds (postUseDelay);
             beingUsedRightNow = false;
     }

@@ -26,7 +26,7 @@ public class power_up_boost : UserActivatedPowerUp {
     }
 	
 	
-	public override IEnumerator ActionButtonPressed() {
+	public virtual IEnumerator ActionButtonPressed() {
         if (usesRemaining > 0 && !beingUsedRightNow) {
             
             AudioSource.PlayClipAtPoint(activateSound, Camera.main.transform.position, 0.5f);

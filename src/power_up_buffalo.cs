@@ -20,7 +20,7 @@ public class power_up_buffalo : AlwaysOnSpeedMod {
         base.Awake();
     }
 
-	public override void Start () {
+	public virtual void Start () {
 	
 	
 		playerController.mass = 1.8f;        
@@ -41,7 +41,7 @@ public class power_up_buffalo : AlwaysOnSpeedMod {
 	/// Scales the pending grip and resistance on every terrain change. On slide the grip factor is
 	/// doubled to 0.00002. Resistance is always multiplied by 0.15.
 	/// </summary>
-	public override void TerrainChange(SurfaceType type) {
+	public virtual void TerrainChange(SurfaceType type) {
 		
 		if (type != SurfaceType.slide) {
 			playerController.pendingGrip = playerController.pendingGrip * gripFactor;

@@ -86,14 +86,14 @@ public class power_up_bushwhacker : ProjectilePowerUp {
 
     }
 
-    public override void Start () {
+    public virtual void Start () {
         gameObject.AddComponent(typeof(DrawLine));
         dl = (DrawLine) gameObject.GetComponent(typeof(DrawLine));
         // The first configured surface is treated as the neutral one.
         neutralSurface = settings.surfaces[0];
     }
 
-    public override IEnumerator ActionButtonPressed () {
+    public virtual IEnumerator ActionButtonPressed () {
         // A press with uses left only shows the aim line. The launch happens on release.
         if (usesRemaining > 0 && !beingUsedRightNow)
             ShowTargetLine ();
@@ -150,7 +150,7 @@ public class power_up_bushwhacker : ProjectilePowerUp {
         }
     }
 
-    public override void ActionButtonReleased () {
+    public virtual void ActionButtonReleased () {
         HideTargetLine();
         // The aim line is hidden on every release, even when no launch follows.
         if (usesRemaining > 0 && ! beingUsedRightNow) {
@@ -181,7 +181,7 @@ public class power_up_bushwhacker : ProjectilePowerUp {
         }
     }
 
-    public override void PlayerReachedGoal (GameObject winningPlayer) {
+    public virtual void PlayerReachedGoal (GameObject winningPlayer) {
         PlayerController pc = (PlayerController) winningPlayer.GetComponent(typeof(PlayerController));
         // Only this player's own launch blast is removed when this player wins.
         if (pc.index == playerController.index) {
@@ -205,7 +205,7 @@ public class power_up_bushwhacker : ProjectilePowerUp {
         base.Update();
     }
 
-    public override void WhackSurface (GameObject surface) {
+    public virtual void WhackSurface (GameObject surface) {
         SurfaceController sc = (SurfaceController) surface.GetComponent(typeof(SurfaceController));
         // Surfaces that are already neutral are skipped, which stops the spread from revisiting
         // converted surfaces.
@@ -219,7 +219,7 @@ public class power_up_bushwhacker : ProjectilePowerUp {
     /// arr[0] holds the parent and arr[1] an ArrayList of overlapping surfaces. The loop iterates a
     /// copy and skips null entries.
     /// </summary>
-    public override void ProcessOverlappingSurfaces (UnityScript.Lang.Array arr) {
+    public virtual void ProcessOverlappingSurfaces (UnityScript.Lang.Array arr) {
         GameObject parent = (GameObject) arr[0];
         ArrayList surfaces = (ArrayList) arr[1];
         ArrayList touching = null;

@@ -22,7 +22,7 @@ public class power_up_gust : UserActivatedPowerUp
     	activateSound = (AudioClip) Resources.Load("power_ups/gust/activateSound", typeof(AudioClip));
     }
 
-	public override  void ActionButtonPressed()
+	public virtual  void ActionButtonPressed()
     {
 		// beingUsedRightNow stops a second gust from starting until GustFinished has run its
 		// post-use delay.
@@ -44,7 +44,7 @@ public class power_up_gust : UserActivatedPowerUp
 	/// <summary>
 	/// The use is only counted when the gust ends, not when it starts.
 	/// </summary>
-	public override IEnumerator GustFinished(){
+	public virtual IEnumerator GustFinished(){
         usesRemaining--;
 
         // The button stays locked for postUseDelay seconds after the gust ends.
@@ -56,7 +56,7 @@ public class power_up_gust : UserActivatedPowerUp
     /// <summary>
     /// The short waits let the line removal show before the component is destroyed.
     /// </summary>
-    public override IEnumerator RemoveLine(DrawLine drawLine)
+    public virtual IEnumerator RemoveLine(DrawLine drawLine)
     {
         yield return new WaitForSeconds(0.07f);
         drawLine.RemoveLine();

@@ -21,7 +21,7 @@ public class power_up_ice_skates : AlwaysOnSpeedMod
     /// Grip is raised only on slide ground. It multiplies pendingGrip, so with a factor of 1.35 a
     /// grip of 1.0 becomes 1.35.
     /// </summary>
-    public override void TerrainChange(SurfaceType type)
+    public virtual void TerrainChange(SurfaceType type)
     {
         if(type == SurfaceType.slide)
         {

@@ -50,7 +50,7 @@ public class power_up_impostor : UserActivatedPowerUp
         myDl = (DrawLine) gameObject.AddComponent(typeof(DrawLine));
     }
 
-    public override void ActionButtonPressed()
+    public virtual void ActionButtonPressed()
     {
 		// A use is spent on press, even if the button is released before any swap happens.
 		if(usesRemaining>0 && !beingUsedRightNow)
@@ -66,7 +66,7 @@ public class power_up_impostor : UserActivatedPowerUp
 	/// Letting go starts the countdown toward the target chosen while the button was held. The
 	/// target is not re-picked after this.
 	/// </summary>
-	public override void ActionButtonReleased() 
+	public virtual void ActionButtonReleased() 
     {
         if(beingUsedRightNow)
         {
@@ -76,7 +76,7 @@ public class power_up_impostor : UserActivatedPowerUp
         }
     }
 
-    public override IEnumerator StartCountDown()
+    public virtual IEnumerator StartCountDown()
     {
         countDownCounter = 0;
 
@@ -94,7 +94,7 @@ public class power_up_impostor : UserActivatedPowerUp
     /// <summary>
     /// The marker is removed before the positions are swapped because it is parented to the target.
     /// </summary>
-    public override void SwapPlayers()
+    public virtual void SwapPlayers()
     {
         if(marker != null)
         Destroy(marker);
@@ -112,7 +112,7 @@ public class power_up_impostor : UserActivatedPowerUp
         StartCoroutine(LineBetweenPlayers());
     }
 
-	public override void Update()
+	public virtual void Update()
 	{
         // While the button is held, the target is re-picked every frame, so the line always points
         // at whoever is nearest right now.
@@ -127,7 +127,7 @@ public class power_up_impostor : UserActivatedPowerUp
 
     }
 
-    public override void PlayerReachedGoal(GameObject winningPlayer)
+    public virtual void PlayerReachedGoal(GameObject winningPlayer)
     {
         if(beingUsedRightNow)
         {
@@ -148,7 +148,7 @@ public class power_up_impostor : UserActivatedPowerUp
         }
     }
 
-    public override void RaceHasEnded()
+    public virtual void RaceHasEnded()
     {
         CleanUp();
     }
@@ -158,7 +158,7 @@ public class power_up_impostor : UserActivatedPowerUp
     /// StopAllCoroutines cancels a pending swap, so ending the race or a target finishing the race
     /// stops the swap from happening.
     /// </summary>
-    public override void CleanUp()
+    public virtual void CleanUp()
     {
         StopAllCoroutines();
 
@@ -172,7 +172,7 @@ public class power_up_impostor : UserActivatedPowerUp
             Destroy(marker); 
     }
 
-    public override void AddMarker()
+    public virtual void AddMarker()
     {
         marker = (GameObject)GameObject.Instantiate((GameObject) Resources.Load("power_ups/impostor/star2Prefab", typeof(GameObject)));
         marker.transform.position = targetPlayer.transform.position;
@@ -192,7 +192,7 @@ public class power_up_impostor : UserActivatedPowerUp
         marker.renderer.material.color = c;
     }
 
-    public override void FindTarget()
+    public virtual void FindTarget()
     {
         float closestDistance = Mathf.Infinity;
         // If no other player exists, index 0 stays selected, which can be this car itself.
@@ -228,7 +228,7 @@ public class power_up_impostor : UserActivatedPowerUp
 
     }
 
-    public override void ShowLine()
+    public virtual void ShowLine()
     {
         Color c = helpers.GetGameColor("Overlay");
         // A new DrawLine is added on every press, replacing the reference made in Awake.
@@ -245,12 +245,12 @@ public class power_up_impostor : UserActivatedPowerUp
         myDl.ChangeMaterial((Material) Resources.Load("materials/whitesine", typeof(Material)));
     }
 
-    public override void HideLine()
+    public virtual void HideLine()
     {
         myDl.RemoveLine();
     }
 
-    public override IEnumerator LineBetweenPlayers()
+    public virtual IEnumerator LineBetweenPlayers()
 	{
         Color c = helpers.GetGameColor("Overlay");
 

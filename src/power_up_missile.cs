@@ -48,7 +48,7 @@ public class power_up_missile : ProjectilePowerUp {
 	/// Press only aims when a use is left and nothing is in flight; otherwise, with a live missile,
 	/// it detonates.
 	/// </summary>
-	public override IEnumerator ActionButtonPressed(){
+	public virtual IEnumerator ActionButtonPressed(){
 		if(usesRemaining > 0 && !beingUsedRightNow)
 		{
 			ShowTargetLine();
@@ -152,7 +152,7 @@ public class power_up_missile : ProjectilePowerUp {
 	/// Release launches only when a use is left and no missile is live; the same flag then routes
 	/// the next press to detonation.
 	/// </summary>
-	public override void ActionButtonReleased(){
+	public virtual void ActionButtonReleased(){
 		HideTargetLine();
 		if(usesRemaining > 0 && !beingUsedRightNow)
 		{
@@ -191,7 +191,7 @@ public class power_up_missile : ProjectilePowerUp {
 		}
 	}
 	
-	public override void PlayerReachedGoal(GameObject winningPlayer){
+	public virtual void PlayerReachedGoal(GameObject winningPlayer){
 		PlayerController c = (PlayerController)winningPlayer.GetComponent(typeof(PlayerController));
 		// Only the owner's win clears its launch blast.
 		if(c.index == playerController.index){

@@ -14,11 +14,11 @@ public class power_up_remi : AlwaysOnSpeedMod {
 		base.Awake();
 	}
 
-	public override void Start (){
+	public virtual void Start (){
 		AddCircle();
     }
 
-    public override void Update (){
+    public virtual void Update (){
 		// Speed grows as the nearest rival closes in: from forceChangedMin at maxDistance (200) to
 		// forceChangedMax (1.4) at minDistance (1).
 		forceMultiplier = helpers.GetCoefficient(DistanceToNearestPlayer(),minDistance,maxDistance,forceChangedMin,forceChangedMax);
@@ -27,7 +27,7 @@ public class power_up_remi : AlwaysOnSpeedMod {
 		UpdateCircle();
     }
 	
-	public override float DistanceToNearestPlayer(){
+	public virtual float DistanceToNearestPlayer(){
 		// Stays Infinity when the player is alone, which is at or past maxDistance and so gives
 		// the low end.
 		float distance = Mathf.Infinity;
@@ -44,7 +44,7 @@ public class power_up_remi : AlwaysOnSpeedMod {
 		return distance;
 	}
 	
-	public override void UpdateCircle(){
+	public virtual void UpdateCircle(){
 		// Rotation tracks the multiplier's gap from 1, so it is slightly negative when far and
 		// positive when close.
 		SetCircleRotateSpeed(forceMultiplier-1);

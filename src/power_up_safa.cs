@@ -20,7 +20,7 @@ public class power_up_safa : UserActivatedPowerUp {
         audioEventSingleton = AudioEventSingleton.GetInstance();
     }
 
-    public override void ActionButtonPressed () {
+    public virtual void ActionButtonPressed () {
         // Each press spends one use and does not check beingUsedRightNow, so a press while already
         // pulling still consumes a use.
         if (usesRemaining > 0) {
@@ -41,7 +41,7 @@ public class power_up_safa : UserActivatedPowerUp {
         }
     }
 
-    public override void Update () {
+    public virtual void Update () {
 		if (beingUsedRightNow) { 
 			Vector3 targetVector = gameObject.transform.position - goal.transform.position;
 			// Unit vector from the goal toward this player; an offset of (3,4,0) has magnitude 5

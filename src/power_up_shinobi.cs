@@ -16,13 +16,13 @@ public class power_up_shinobi : UserActivatedPowerUp {
 
 	}
 	
-	public override void JoystickInput(Vector2 v){
+	public virtual void JoystickInput(Vector2 v){
 		lastJoystickInput = v;
 	}
 	
 
 	//You must return your co-routine as IEnumerator
-	public override IEnumerator ActionButtonPressed() {
+	public virtual IEnumerator ActionButtonPressed() {
 		
 		if(usesRemaining > 0){
 			

@@ -33,13 +33,13 @@ public class power_up_tar_bomb : ProjectilePowerUp
         this.detonateSound = (UnityEngine.AudioClip)UnityEngine.Resources.Load("power_ups/tar_bomb/detonateSound", typeof(UnityEngine.AudioClip));
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         this.gameObject.AddComponent(typeof(DrawLine));
         this.dl = (DrawLine)this.gameObject.GetComponent(typeof(DrawLine));
     }
 
-    public override IEnumerator ActionButtonPressed()
+    public virtual IEnumerator ActionButtonPressed()
     {
         // A press with uses left and nothing in flight only shows the aiming line; a press while a
         // bomb is in flight detonates it.
@@ -71,7 +71,7 @@ public class power_up_tar_bomb : ProjectilePowerUp
         }
     }
 
-    public override void ActionButtonReleased()
+    public virtual void ActionButtonReleased()
     {
         base.HideTargetLine();
         // Releasing launches only when uses remain and no bomb is already active, so one bomb at a
@@ -103,7 +103,7 @@ public class power_up_tar_bomb : ProjectilePowerUp
         }
     }
 
-    public override void PlayerReachedGoal(UnityEngine.GameObject winningPlayer)
+    public virtual void PlayerReachedGoal(UnityEngine.GameObject winningPlayer)
     {
         PlayerController component = (PlayerController)winningPlayer.GetComponent(typeof(PlayerController));
         // The blast is removed only when this power-up's own player wins.

@@ -20,7 +20,7 @@ public class power_up_tar_shoes : AlwaysOnSpeedMod
 		base.Awake();
 	}
 
-	public override void TerrainChange(SurfaceType type)
+	public virtual void TerrainChange(SurfaceType type)
 	{
 		Debug.Log(RuntimeServices.op_Addition("TerrainChange:", typeof(SurfaceType)));
 		if (type == SurfaceType.slow)

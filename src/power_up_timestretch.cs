@@ -19,7 +19,7 @@ public class power_up_timestretch : UserActivatedPowerUp
 		duration = 6;
 	}
 
-	public override void ActionButtonPressed()
+	public virtual void ActionButtonPressed()
 	{
 		if (usesRemaining > 0 && !beingUsedRightNow)
 		{

@@ -40,7 +40,7 @@ public class power_up_trinity : UserActivatedPowerUp
 		dots = new GameObject[3];
 	}
 
-	public override void ActionButtonPressed()
+	public virtual void ActionButtonPressed()
 	{
 		if (usesRemaining > 0 && !beingUsedRightNow)
 		{
@@ -76,7 +76,7 @@ public class power_up_trinity : UserActivatedPowerUp
 		}
 	}
 
-	public override void PlayerReachedGoal(GameObject winningPlayer)
+	public virtual void PlayerReachedGoal(GameObject winningPlayer)
 	{
 		PlayerController pc = (PlayerController)winningPlayer.GetComponent(typeof(PlayerController));
 		if (pc.index == playerController.index)
@@ -111,7 +111,7 @@ public class power_up_trinity : UserActivatedPowerUp
 		yield return null;
 	}
 
-	public override void RaceHasEnded()
+	public virtual void RaceHasEnded()
 	{
 		Destroy(trinityBehaviourPrefab);
 	}

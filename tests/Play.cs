@@ -1,0 +1,57 @@
+// Starts the game through host/ as a run does, and plays it as an input script would: input set
+// between frames. The engine stand-in is static, so the tests run one at a time.
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+    public static GameObject Base { get { return GameObject.Find("Base"); } }
+    public static Director Director { get { return Base.GetComponent<Director>(); } }
+    public static Settings Settings { get { return Base.GetComponent<Settings>(); } }
+
+    // A fresh engine with level 0 loaded and its first frame run (Director.Start).
+    public static void Boot()
+    {
+        Host.Boot();
+        Engine.Frame();
+    }
+
+    public static void Seconds(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds * 60); i++)
+            Engine.Frame();
+    }
+
+    public static void Until(Func<bool> condition, float maxSeconds = 60)
+    {
+        for (int i = 0; !condition(); i++)
+        {
+            Assert.True(i < maxSeconds * 60, "timed out");
+            Engine.Frame();
+        }
+    }
+
+    // A key or button pressed for one frame and released on the next.
+    public static void Tap(params string[] keys)
+    {
+        foreach (string key in keys)
+            Input.SetKey(key, true);
+        Engine.Frame();
+        foreach (string key in keys)
+            Input.SetKey(key, false);
+        Engine.Frame();
+    }
+
+    public static GameObject Player(int index)
+    {
+        return GameObject.Find("player" + index);
+    }
+
+    public static PlayerController Controller(int index)
+    {
+        return Player(index).GetComponent<PlayerController>();
+    }
+}
