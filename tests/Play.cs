@@ -45,6 +45,39 @@ static class Play
         Engine.Frame();
     }
 
+    // All four players ready in the lobby; returns once the first race has started (players in the
+    // start strip, countdown running). With power-ups named, player N gets the N-th of them through
+    // the settings' debug assignment.
+    public static void ToRace(params string[] powerUps)
+    {
+        Boot();
+        if (powerUps.Length > 0)
+        {
+            Settings.powerUpDebug = true;
+            Settings.powerUpDebugArray = Array.ConvertAll(powerUps, name => Array.FindIndex(Settings.powerUps, p => p.folderName == name));
+        }
+        Tap("Joystick1Button0", "Joystick2Button0", "Joystick3Button0", "Joystick4Button0");
+        Until(() => Director.gameState == "Race");
+    }
+
+    // ToRace, then until the fourth countdown click releases the players.
+    public static void ToRelease(params string[] powerUps)
+    {
+        ToRace(powerUps);
+        Until(() => !Controller(1).confinePlayerToStartRegion);
+    }
+
+    // The named players reach the goal one frame apart, in that order.
+    public static void Finish(params int[] order)
+    {
+        Vector3 goal = GameObject.Find("goal").transform.position;
+        foreach (int index in order)
+        {
+            Player(index).transform.position = new Vector3(goal.x, goal.y, -10);
+            Engine.Frame();
+        }
+    }
+
     public static GameObject Player(int index)
     {
         return GameObject.Find("player" + index);
