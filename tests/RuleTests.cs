@@ -102,7 +102,7 @@ public class RuleTests
         Vector3 goal = GameObject.Find("goal").transform.position;
         GameObject[] terrain = GameObject.FindGameObjectsWithTag("Terrain");
         Vector3[] before = terrain.Select(t => t.transform.position).ToArray();
-        Play.Director.OptimizeLayout("regular");
+        Play.Tap("optimizeLayout");
         for (int i = 0; i < terrain.Length; i++)
         {
             float size = terrain[i].GetComponent<BoxCollider>().size.x;
