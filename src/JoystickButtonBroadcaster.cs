@@ -41,7 +41,7 @@ public class JoystickButtonBroadcaster : MonoBehaviour
 				// Press and release are checked separately, so one frame can send both messages.
 				if (Input.GetKeyDown(kCode)){			
 					//send message to all the objects that are registered to be informed
-					foreach (GameObject go in listeners){
+					foreach (GameObject go in listeners.ToArray()){
 						// Destroyed listeners are skipped rather than removed from the list.
 						if (go != null){
 							go.SendMessage("JoystickActionButtonPressed", joystick, SendMessageOptions.DontRequireReceiver);		

@@ -21,7 +21,7 @@ public class power_up_remi : AlwaysOnSpeedMod {
     public virtual void Update (){
 		// Speed grows as the nearest rival closes in: from forceChangedMin at maxDistance (200) to
 		// forceChangedMax (1.4) at minDistance (1).
-		forceMultiplier = helpers.GetCoefficient(DistanceToNearestPlayer(),minDistance,maxDistance,forceChangedMin,forceChangedMax);
+		forceMultiplier = helpers.GetCoefficient(DistanceToNearestPlayer(),minDistance,maxDistance,forceChangedMax,forceChangedMin);
 
 		playerController.forceMultiplier = forceMultiplier;
 		UpdateCircle();
