@@ -204,4 +204,24 @@ public class RuleTests
         Play.Tap("Joystick1Button0");
         Assert.Equal(3, Application.loadedLevel);
     }
+
+    [Fact]
+    public void PowerUpsLockWhileInUseAndSpendOneUseAPress()
+    {
+        Play.ToRelease("boost", "safa", "cheat", "cheat");
+        power_up_boost boost = Play.Player(1).GetComponent<power_up_boost>();
+        power_up_safa safa = Play.Player(2).GetComponent<power_up_safa>();
+        boost.usesRemaining = safa.usesRemaining = 2;
+        Play.Tap("Joystick1Button0", "Joystick2Button0");
+        Play.Tap("Joystick1Button0", "Joystick2Button0");
+        Assert.Single(Play.Player(1).GetComponents<SpeedAdjustAttacher>());
+        Assert.Equal(1, boost.usesRemaining);
+        Assert.Equal(0, safa.usesRemaining);
+        Play.Seconds(1.6f);
+        Assert.False(boost.beingUsedRightNow);
+        Play.Tap("Joystick1Button0");
+        Assert.Equal(0, boost.usesRemaining);
+        Assert.Single(Play.Player(1).GetComponents<SpeedAdjustAttacher>());
+        Assert.Equal(4f, Play.Player(1).GetComponent<SpeedAdjustAttacher>().maxAdjust);
+    }
 }
