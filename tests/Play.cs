@@ -12,6 +12,15 @@ static class Play
     public static Director Director { get { return Base.GetComponent<Director>(); } }
     public static Settings Settings { get { return Base.GetComponent<Settings>(); } }
 
+    // The level loaded, known by the objects that only it holds.
+    public static string Level
+    {
+        get
+        {
+            return GameObject.Find("racethings") ? "Race" : GameObject.Find("container") ? "Prepare" : GameObject.Find("winnerNotice") ? "winner" : "Main";
+        }
+    }
+
     // A fresh engine with level 0 loaded and its first frame run (Director.Start).
     public static void Boot()
     {

@@ -405,7 +405,7 @@ public class PowerUpTests
         RaycastHit hit;
         if (!Physics.Raycast(new Vector3(point.x, point.y, -9), new Vector3(0, 0, 1), out hit))
             return null;
-        return hit.collider.GetComponent<SurfaceController>();
+        return hit.collider.gameObject.GetComponent<SurfaceController>();
     }
 
     // A point inside the world where the ray finds a terrain patch of that type.

@@ -34,7 +34,7 @@ public class RuleTests
 
         Play.Boot();
         Play.Tap("Return");
-        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal("Race", Play.Level);
         Assert.Equal(4, GameObject.FindGameObjectsWithTag("Player").Length);
     }
 
@@ -197,12 +197,12 @@ public class RuleTests
         Play.ToRelease();
         Play.Tap("Joystick1Button6");
         Play.Tap("Joystick1Button7");
-        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal("Race", Play.Level);
         Play.Director.playerScores[1] = 5;
         Play.Finish(2);
-        Play.Until(() => Application.loadedLevel == 3);
+        Play.Until(() => Play.Level == "winner");
         Play.Tap("Joystick1Button0");
-        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal("winner", Play.Level);
     }
 
     [Fact]

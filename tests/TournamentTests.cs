@@ -18,7 +18,7 @@ public class TournamentTests
         Assert.Equal(177.78f, Play.Settings.worldWidth, 2);
         Assert.Equal(5, Play.Director.tournamentPowerUps.Distinct().Count());
         Assert.All(Play.Director.tournamentPowerUps, p => Assert.True(p.live));
-        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("Prepare", Play.Level);
         Assert.Equal(Play.Settings.cameraBackgroundColors[1], Camera.main.backgroundColor);
     }
 
@@ -34,9 +34,9 @@ public class TournamentTests
         Assert.Equal(1, GameObject.Find("prepare").GetComponent<prepareTimeout>().readyCount);
         Play.Tap("Joystick1Button0", "Joystick3Button0", "Joystick4Button0");
         Play.Seconds(0.9f);
-        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("Prepare", Play.Level);
         Play.Seconds(0.2f);
-        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal("Race", Play.Level);
         Assert.Equal("Race", Play.Director.gameState);
     }
 
@@ -83,7 +83,7 @@ public class TournamentTests
         Assert.False(Play.Controller(1).confinePlayerToStartRegion);
         Play.Seconds(0.1f);
         Assert.Equal(0, Count("StartRegion"));
-        Assert.True(Play.Player(1).transform.Find("trail").GetComponent<VectrosityTrail>().keepGoing);
+        Assert.True(Play.Player(1).transform.Find("trail").gameObject.GetComponent<VectrosityTrail>().keepGoing);
         Assert.NotNull(GameObject.Find("allMarkersHolder"));
     }
 
@@ -102,7 +102,7 @@ public class TournamentTests
         PlayerController pc = Play.Controller(1);
         RaycastHit hit;
         Physics.Raycast(pc.transform.position + new Vector3(0, 0, 1), new Vector3(0, 0, 1), out hit);
-        SurfaceController under = hit.collider.GetComponent<SurfaceController>();
+        SurfaceController under = hit.collider.gameObject.GetComponent<SurfaceController>();
         Assert.Equal(under.type, pc.currentTerrainType);
         Assert.Equal(pc.currentTerrainTemplate.resistance, pc.resistance);
         Assert.Equal(pc.currentTerrainTemplate.grip, pc.grip);
@@ -114,7 +114,7 @@ public class TournamentTests
     {
         Play.ToRelease();
         Input.SetAxis("joystick1x", 1);
-        VectrosityTrail trail = Play.Player(1).transform.Find("trail").GetComponent<VectrosityTrail>();
+        VectrosityTrail trail = Play.Player(1).transform.Find("trail").gameObject.GetComponent<VectrosityTrail>();
         Play.Seconds(1);
         Vector3[] points = Field<Vector3[]>(trail, "trailPoints");
         int index = Field<int>(trail, "trailIndex");
@@ -201,7 +201,7 @@ public class TournamentTests
         Play.Seconds(1.6f);
         Assert.Equal(0, Count("Player"));
         Assert.NotNull(GameObject.Find("playerBurst(Clone)"));
-        Play.Until(() => Application.loadedLevel == 3);
+        Play.Until(() => Play.Level == "winner");
         Play.Seconds(0.1f);
         Assert.Equal("Red has defeated them all!", GameObject.Find("winnerNotice").guiText.text);
         Assert.Equal(Play.Settings.playerTemplates[0].color, Camera.main.backgroundColor);
@@ -209,7 +209,7 @@ public class TournamentTests
         Play.Seconds(3);
         Assert.True(GameObject.Find("text5").guiText.enabled);
         Play.Tap("Joystick3Button0");
-        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("Prepare", Play.Level);
         Assert.Equal(new int[4], d.playerScores);
     }
 
@@ -219,7 +219,7 @@ public class TournamentTests
     {
         Play.ToRelease();
         Play.Tap("rebuildWorld");
-        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("Prepare", Play.Level);
         Assert.Equal(0, Count("Player"));
         Assert.Equal("FirstRace", Play.Director.gameState);
         Assert.Equal(0, Play.Director.raceNumber);
@@ -264,7 +264,7 @@ public class TournamentTests
     {
         Play.ToRelease();
         Play.Tap("Joystick2Button6", "Joystick2Button7");
-        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("Prepare", Play.Level);
         Assert.Equal(0, Play.Director.raceNumber);
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Fabric
 {
-    public enum EventAction { PlaySound, StopSound, Stop }
+    public enum EventAction { Stop }
 
     public class VolumeParameter
     {

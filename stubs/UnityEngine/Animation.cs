@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+    public enum WrapMode { Once, Loop }
 
     public struct Keyframe
     {
@@ -88,11 +88,6 @@ namespace UnityEngine
         Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         AnimationClip playing;
         float time;
-
-        public bool isPlaying
-        {
-            get { return playing != null; }
-        }
 
         public void AddClip(AnimationClip clip, string newName)
         {

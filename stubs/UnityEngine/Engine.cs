@@ -58,13 +58,11 @@ namespace UnityEngine
         static int deferDepth;
         static bool makingTemplates;
         internal static int pendingLevel = -1;
-        internal static int loadedLevel;
 
         // Host only: errors and exceptions logged since the last Reset.
         public static readonly List<string> errors = new List<string>();
 
-        // Host only: the number of frames run since the last Reset.
-        public static int frameCount { get; private set; }
+        static int frameCount;
 
         // Host only: a fresh engine, with no objects, levels or resources.
         public static void Reset()
@@ -81,7 +79,6 @@ namespace UnityEngine
             Input.Clear();
             deferDepth = 0;
             pendingLevel = -1;
-            loadedLevel = 0;
             frameCount = 0;
             Time.now = 0;
             Time.timeScale = 1f;
@@ -424,7 +421,6 @@ namespace UnityEngine
             levels[index].Value();
             deferDepth--;
             FlushDeferred();
-            loadedLevel = index;
             if (sendLoaded)
                 foreach (Behaviour b in Behaviours())
                     Deliver(b, "OnLevelWasLoaded", index, true);

@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public enum Space { World, Self }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Cylinder }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute
@@ -67,11 +67,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return id;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
         }
 
         // Takes effect at the end of the current frame, or after t seconds of game time.
@@ -258,8 +253,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public Renderer renderer { get { return owner.renderer; } }
-        public Collider collider { get { return owner.collider; } }
-        public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public GUIText guiText { get { return owner.guiText; } }
         public Animation animation { get { return owner.animation; } }
 
@@ -276,11 +269,7 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-        public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
         public bool CompareTag(string tag) { return owner.CompareTag(tag); }
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
