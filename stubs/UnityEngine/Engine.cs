@@ -350,7 +350,7 @@ namespace UnityEngine
             {
                 if (i.owner == null)
                     invokes.Remove(i);
-                else if (Time.now >= i.due - 1e-6)
+                else if (Time.now >= i.due - 1e-6 && invokes.Contains(i))
                 {
                     i.due += i.rate;
                     Deliver(i.owner, i.methodName, null, false);
