@@ -613,17 +613,10 @@ public class Director : MonoBehaviour
         // uses activePowerUps when raceNumber > 1.
         if (this.raceNumber > 1)
         {
-            int num = 0;
-            int num2 = 0;
-            for (int index = 0; index < this.activePowerUps.Count; ++index)
-            {
-                num += this.activePowerUps[index];
-                num2 += index + 1;
-            }
-            // When activePowerUps holds a set of distinct indexes 1..n, num2 - num gives the one
-            // that is missing. Example: active {1, 2, 4, 5} gives 15 - 12 = 3, so entry 3 is
-            // replaced.
-            int num3 = num2 - num;
+            // The first index that none of this race's players picked (their picks are the first
+            // numberOfPlayers slots of activePowerUps); with four players it is the one left over.
+            int num3 = 0;
+            while (this.activePowerUps.GetRange(0, this.settings.numberOfPlayers).Contains(num3)) ++num3;
             UnityEngine.Debug.Log(RuntimeServices.op_Addition("powerup unchosen = ", num3));
             // The unused power-up is removed from its slot, and a fresh one from the shuffle bag
             // goes in at the front, so the list keeps its length.

@@ -70,6 +70,12 @@ public class RuleTests
         Assert.Equal(5, d.tournamentPowerUps.Count);
         Assert.DoesNotContain(before[2], d.tournamentPowerUps);
         Assert.Equal(new[] { before[0], before[1], before[3], before[4] }, d.tournamentPowerUps.Skip(1));
+        // Three players: only the first three slots are picks; one that nobody picked goes.
+        Play.Settings.numberOfPlayers = 3;
+        before = d.tournamentPowerUps.ToList();
+        d.activePowerUps = new List<int> { 0, 1, 2, 0 };
+        d.SwapUnusedPowerUp();
+        Assert.Contains(new[] { 3, 4 }, i => before.Where((p, j) => j != i).SequenceEqual(d.tournamentPowerUps.Skip(1)));
     }
 
     [Fact]
