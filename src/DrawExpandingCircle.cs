@@ -36,9 +36,8 @@ public class DrawExpandingCircle : MonoBehaviour
 			x = Mathf.Sin(curAngle * Mathf.Deg2Rad);
 			y = Mathf.Cos(curAngle * Mathf.Deg2Rad);
 			l_Renderer.SetPosition(i, new Vector3(x, y, z) * radius + gameObject.transform.position);
-			// curAngle is never reset, so each rebuild continues from the angle where the last one
-			// stopped.
-			curAngle += degreesPerSegment;
+			// Each rebuild continues from the angle where the last one stopped, kept below 360.
+			curAngle = (curAngle + degreesPerSegment) % 360;
 		}
 	}
 

@@ -96,12 +96,10 @@ public class Helpers : MonoBehaviour
 		if(!Application.isEditor){
 			System.IO.Directory.CreateDirectory(Application.dataPath + "/../Screenshots");
 			
-	   	    // Month, day and hour are not zero-padded, so names can collide; e.g. Jan 12 and Nov 2
-	   	    // both give "2024112".
 	   	    String y = DateTime.Now.Year.ToString();
-	   	    String M = DateTime.Now.Month.ToString();
-	    	String d = DateTime.Now.Day.ToString();
-	    	String H = DateTime.Now.Hour.ToString();
+	   	    String M = DateTime.Now.Month.ToString("00");
+	    	String d = DateTime.Now.Day.ToString("00");
+	    	String H = DateTime.Now.Hour.ToString("00");
 	    	String m = DateTime.Now.Minute.ToString();
 	    	if (int.Parse(m) < 10) 
 	    		m = "0" + m;

@@ -84,22 +84,20 @@ public class IsochronLines : MonoBehaviour
 	
 		isochronousLinesObjects = new GameObject("isochronousLinesObject");
 		foreach(Transform markerSlot in allMarkersHolder.transform){
-		int tempSum = 0;
+		float tempSum = 0;
 		int counter = 0;
 		List<Vector3> points = null;
 		
 		points = new List<Vector3>();
 			
 		foreach(Transform marker in markerSlot){
-			// X is truncated to int on each add, so the average loses fractions; e.g. 1.9 and 2.9
-			// sum as 3, averaging 1.
-			tempSum = (int)(tempSum + marker.transform.position.x);
+			tempSum = tempSum + marker.transform.position.x;
 			counter++;
 			points.Add(marker.transform.position);
 		}
 		
 		// A marker group with no children would divide by zero here.
-		int averageX = tempSum/counter;
+		float averageX = tempSum/counter;
 		// The anchors at Y -100 and 100 stretch each curve past the players at both ends.
 		topAnchor = new Vector3(averageX, -100, points[0].z);
 		bottomAnchor = new Vector3(averageX, 100, points[0].z);
@@ -133,9 +131,8 @@ public class IsochronLines : MonoBehaviour
 	public virtual void DrawIsocron (Vector3[] list){
 		Debug.Log("list length:" + list.Length);
 		int j = 0;
-		// Room for five curves of segmentsPerCurve+1 points, i.e. at most four players plus the
-		// two anchors; more would overflow.
-		Vector3[] linePoints = new Vector3[(segmentsPerCurve + 1) * 5];
+		// Room for one curve of segmentsPerCurve+1 points between each two neighbours in the list.
+		Vector3[] linePoints = new Vector3[(segmentsPerCurve + 1) * (list.Length - 1)];
 		
 		VectorLine tempVecLine = new VectorLine("myLine", linePoints, Color.white, null, 1, LineType.Continuous, Joins.Fill);
 		tempVecLine.material.shader = Shader.Find("Transparent/Diffuse");

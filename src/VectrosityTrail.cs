@@ -54,7 +54,7 @@ public class VectrosityTrail : MonoBehaviour
 				StartNewLine();
 			}
 			trailPoints[trailIndex] = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, trailDepth);
-			yield return new WaitForSeconds(0.030f);
+			yield return new WaitForSeconds(updateInterval);
 			// Only the last few points are drawn each pass, so each Draw3D covers a short segment.
 			trailLine.maxDrawIndex = trailIndex;
 			trailLine.minDrawIndex = trailIndex - (int)3;

@@ -38,15 +38,13 @@ public class power_up_blast : UserActivatedPowerUp {
 	public power_up_blast () {
 		maxForce = 300;
 		maxDistance = 120;
-		
-		// Ranges come from the field values at construction, when minForce and minDistance are
-		// still 0, so forceRange is 300 and distanceRange is 120.
-		forceRange = maxForce - minForce;
-		distanceRange = maxDistance - minDistance;	
 	}
 
     public override void Awake () {
         base.Awake();
+        // Ranges come from the field values set in the inspector, which are in place by Awake.
+        forceRange = maxForce - minForce;
+        distanceRange = maxDistance - minDistance;
         activateSound = (AudioClip) Resources.Load("power_ups/blast/activateSound", typeof(AudioClip));
     }
 

@@ -66,6 +66,7 @@ public class power_up_bushwhacker : ProjectilePowerUp {
     public ArrayList surfaceQueue; // queue of terrains waiting to be WhackSurface-ed
 
     private GameObject bushBomb;
+    private bool bombInFlight; // launched and not yet detonated
 
     private WorldBuilder worldBuilder;
     private Settings settings;
@@ -142,6 +143,7 @@ public class power_up_bushwhacker : ProjectilePowerUp {
 
             // The bomb is removed at once, and the lock is released only after postUseDelay.
             Destroy (bushBomb);
+            bombInFlight = false;
 				
 			Camera.main.animation.Play("camShake"); // Shake the camera to simulate a powerful whack
             
@@ -154,7 +156,7 @@ public class power_up_bushwhacker : ProjectilePowerUp {
         HideTargetLine();
         // The aim line is hidden on every release, even when no launch follows.
         if (usesRemaining > 0 && ! beingUsedRightNow) {
-            beingUsedRightNow = true;
+            beingUsedRightNow = bombInFlight = true;
 
             AudioSource.PlayClipAtPoint (activateSound, Camera.main.transform.position, 0.1f);
 
@@ -203,6 +205,9 @@ public class power_up_bushwhacker : ProjectilePowerUp {
 
     public override void Update () {
         base.Update();
+        // A bomb that left the world bounds before it was detonated frees the lock.
+        if (bombInFlight && bushBomb == null)
+            bombInFlight = beingUsedRightNow = false;
     }
 
     public virtual void WhackSurface (GameObject surface) {

@@ -52,8 +52,9 @@ public class power_up_impostor : UserActivatedPowerUp
 
     public virtual void ActionButtonPressed()
     {
-		// A use is spent on press, even if the button is released before any swap happens.
-		if(usesRemaining>0 && !beingUsedRightNow)
+		// A use is spent on press, even if the button is released before any swap happens. No
+		// press is taken while a countdown's marker is still out.
+		if(usesRemaining>0 && !beingUsedRightNow && marker == null)
         {
             beingUsedRightNow = true;
             usesRemaining--;
@@ -129,7 +130,8 @@ public class power_up_impostor : UserActivatedPowerUp
 
     public virtual void PlayerReachedGoal(GameObject winningPlayer)
     {
-        if(beingUsedRightNow)
+        // While the button is held, or during the countdown that the marker shows.
+        if(beingUsedRightNow || marker != null)
         {
             PlayerController t = (PlayerController) winningPlayer.GetComponent(typeof(PlayerController));
 

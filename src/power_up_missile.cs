@@ -18,6 +18,7 @@ public class power_up_missile : ProjectilePowerUp {
 	public float kickBackForce = 50;
 	
 	private GameObject missile;
+	private bool missileInFlight; // launched and not yet detonated
 	private GameObject trail;
 	
 	private WorldBuilder worldBuilder;
@@ -42,6 +43,10 @@ public class power_up_missile : ProjectilePowerUp {
 	
 	public override void Update(){
 		base.Update();
+		// A missile that left the world bounds before it was detonated frees the lock.
+		if(missileInFlight && missile == null){
+			missileInFlight = beingUsedRightNow = false;
+		}
 	}
 				
 	/// <summary>
@@ -61,6 +66,7 @@ public class power_up_missile : ProjectilePowerUp {
 			// Destroy is deferred to the end of the frame, so missile.transform is still read
 			// below for the blast origin, the push directions and the line starts.
 			Destroy(missile);
+			missileInFlight = false;
 			// Stays true through postUseDelay so a second press cannot detonate or aim again until
 			// the coroutine clears it.
 			beingUsedRightNow = true;
@@ -81,7 +87,6 @@ public class power_up_missile : ProjectilePowerUp {
 				
 			}
 			
-			usesRemaining--;
 			blastRadius = (GameObject)Instantiate((GameObject)Resources.Load("power_ups/missile/MissileBlastCircle", typeof(GameObject)));
 					
 			
@@ -156,7 +161,7 @@ public class power_up_missile : ProjectilePowerUp {
 		HideTargetLine();
 		if(usesRemaining > 0 && !beingUsedRightNow)
 		{
-			beingUsedRightNow = true;
+			beingUsedRightNow = missileInFlight = true;
 			
 			AudioSource.PlayClipAtPoint(activateSound, Camera.main.transform.position,0.1f);
 			

@@ -12,6 +12,7 @@ public class power_up_tar_bomb : ProjectilePowerUp
     public float speed;
     public float size;
     private UnityEngine.GameObject tarBomb;
+    private bool bombInFlight; // launched and not yet detonated
     private WorldBuilder worldBuilder;
     private Director director;
     private UnityEngine.AudioClip activateSound;
@@ -51,6 +52,7 @@ public class power_up_tar_bomb : ProjectilePowerUp
             // Destroy is deferred to the end of the frame, so the bomb's position can still be
             // read below.
             UnityEngine.Object.Destroy((UnityEngine.Object)this.tarBomb);
+            this.bombInFlight = false;
             int surfaceTypeIndex = 1;
             float focusX = this.tarBomb.transform.position.x;
             float focusY = this.tarBomb.transform.position.y;
@@ -78,7 +80,7 @@ public class power_up_tar_bomb : ProjectilePowerUp
         // time.
         if (this.usesRemaining > 0 && !this.beingUsedRightNow)
         {
-            this.beingUsedRightNow = true;
+            this.beingUsedRightNow = this.bombInFlight = true;
             UnityEngine.AudioSource.PlayClipAtPoint(this.activateSound, UnityEngine.Camera.main.transform.position, 0.1f);
             this.tarBomb = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)(UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/TarBombWrapper", typeof(UnityEngine.GameObject)));
             this.tarBomb.transform.position = this.gameObject.transform.position;
@@ -123,5 +125,8 @@ public class power_up_tar_bomb : ProjectilePowerUp
     public override void Update()
     {
         base.Update();
+        // A bomb that left the world bounds before it was detonated frees the lock.
+        if (this.bombInFlight && (UnityEngine.Object)this.tarBomb == (UnityEngine.Object)null)
+            this.bombInFlight = this.beingUsedRightNow = false;
     }
 }

@@ -98,7 +98,7 @@ public class stunGunProjectileBehaviour : MonoBehaviour
                     float pointCoefficient = helpers.GetCoefficient(xDeviation, minDeviation, maxDeviation, maxHomingCoefficient, minHomingCoefficient);
                     Vector3 localTargetDirection = (player.transform.position - gameObject.transform.position).normalized;
 
-                    direction = Vector3.Lerp(direction, localTargetDirection, pointCoefficient);
+                    direction = Vector3.Lerp(direction, localTargetDirection, pointCoefficient).normalized;
                 }
             }
         }

@@ -104,6 +104,7 @@ public class PowerUpTests
         Assert.True(bomb == null);
         Assert.Equal(SurfaceType.neutral, hit.type);
         Assert.True(Count(SurfaceType.slow) < slowBefore - 1, "touching slow terrain turned too");
+        LaunchesAgainAfterItsShotLeavesTheWorld(bushwhacker, "bushbombwrapper(Clone)");
         Assert.Empty(Engine.errors);
     }
 
@@ -169,6 +170,8 @@ public class PowerUpTests
     public void ImpostorSwapsPlacesWithTheNearestRivalAfterTheCountdown()
     {
         Play.ToRelease("impostor", "cheat", "cheat", "cheat");
+        power_up_impostor impostor = Play.Player(1).GetComponent<power_up_impostor>();
+        impostor.usesRemaining = 3;
         Vector3 me = Play.Player(1).transform.position, rival = Play.Player(2).transform.position;
         int lines = TrailLines();
         Input.SetKey("Joystick1Button0", true);
@@ -177,6 +180,8 @@ public class PowerUpTests
         Engine.Frame();
         float released = Time.time;
         Assert.NotNull(Play.Player(2).transform.Find("star2Prefab(Clone)"));
+        Play.Tap("Joystick1Button0");
+        Assert.Equal(2, impostor.usesRemaining);
         Play.Until(() => Play.Player(1).transform.position != me, 5);
         Assert.InRange(Time.time - released, 2.9f, 3.1f);
         Assert.Equal(rival, Play.Player(1).transform.position);
@@ -184,6 +189,12 @@ public class PowerUpTests
         Assert.Null(Play.Player(2).transform.Find("star2Prefab(Clone)"));
         Play.Seconds(0.1f);
         Assert.Equal(lines + 2, TrailLines());
+        Play.Seconds(0.5f);
+        Play.Tap("Joystick1Button0");
+        Vector3 at = Play.Player(1).transform.position;
+        Play.Finish(new[] { 2, 3, 4 }.First(i => Play.Player(i).transform.Find("star2Prefab(Clone)") != null));
+        Play.Seconds(3.5f);
+        Assert.Equal(at, Play.Player(1).transform.position);
         Assert.Empty(Engine.errors);
     }
 
@@ -206,6 +217,9 @@ public class PowerUpTests
         Vector2 near = Play.Controller(2).velocity, far = Play.Controller(4).velocity;
         Assert.True(near.y < 0 && far.y < 0, "pushed down, away from the blast");
         Assert.True(near.magnitude > far.magnitude);
+        power_up_missile missileUp = Play.Player(1).GetComponent<power_up_missile>();
+        Assert.Equal(0, missileUp.usesRemaining);
+        LaunchesAgainAfterItsShotLeavesTheWorld(missileUp, "MissileWrapper2(Clone)");
         Assert.Empty(Engine.errors);
     }
 
@@ -339,6 +353,7 @@ public class PowerUpTests
         Assert.Equal(new Vector2(at.x, at.y), (Vector2)patch.transform.position);
         Assert.Equal(SurfaceType.slow, Under(at).type);
         Assert.True(bomb == null);
+        LaunchesAgainAfterItsShotLeavesTheWorld(Play.Player(1).GetComponent<power_up_tar_bomb>(), "TarBombWrapper(Clone)");
         Assert.Empty(Engine.errors);
     }
 
@@ -397,6 +412,18 @@ public class PowerUpTests
         Play.Seconds(10.5f);
         Assert.Equal(new[] { nearest }, Racers(1));
         Assert.Empty(Engine.errors);
+    }
+
+    // With two more uses, a shot left to fly out of the world frees the power-up for the next launch.
+    private static void LaunchesAgainAfterItsShotLeavesTheWorld(UserActivatedPowerUp powerUp, string shot)
+    {
+        powerUp.usesRemaining = 2;
+        Play.Seconds(0.6f);
+        Play.Tap("Joystick1Button0");
+        Play.Until(() => GameObject.Find(shot) == null, 5);
+        Play.Tap("Joystick1Button0");
+        Assert.NotNull(GameObject.Find(shot));
+        Assert.Equal(0, powerUp.usesRemaining);
     }
 
     // The surface that the player's downward ray finds at that point.

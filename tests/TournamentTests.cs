@@ -154,6 +154,13 @@ public class TournamentTests
         Assert.Equal("Race", d.gameState);
         Play.Seconds(5);
         Assert.Equal("ScoreOverview", d.gameState);
+        Play.Tap("2players");
+        Play.Tap("Return");
+        Play.Until(() => Play.Controller(1) && !Play.Controller(1).confinePlayerToStartRegion);
+        Play.Seconds(1);
+        Play.Finish(1);
+        foreach (VectorLine line in GameObject.Find("racethings").GetComponent<IsochronLines>().drawnLines)
+            Assert.DoesNotContain(Vector3.zero, line.points3);
     }
 
     // T8 between races
