@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -43,6 +42,6 @@ public class AudioEventSingleton
 
 	public virtual void StopEvent(string eventName)
 	{
-		UnityRuntimeServices.Invoke(Fabric.EventManager.Instance, "PostEvent", new object[] { eventName, UnityRuntimeServices.GetProperty(typeof(Fabric.EventAction), "Stop") }, typeof(MonoBehaviour));
+		Fabric.EventManager.Instance.PostEvent(eventName, Fabric.EventAction.Stop);
 	}
 }

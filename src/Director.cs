@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -341,7 +340,7 @@ public class Director : MonoBehaviour
 
     public virtual GameObject CreatePlayer(int index, Color color)
     {
-        GameObject gameObject = new GameObject(RuntimeServices.op_Addition("player", index));
+        GameObject gameObject = new GameObject("player" + index);
         GameObject gameObject2 = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
         gameObject2.transform.parent = gameObject.transform;
         // The cylinder is scaled by the template size on x and z, but its height (y) is kept at 1.
@@ -406,11 +405,9 @@ public class Director : MonoBehaviour
             }
             catch (Exception exception)
             {
-                UnityEngine.Debug.Log(RuntimeServices.op_Addition("No score available:", exception));
+                UnityEngine.Debug.Log("No score available:" + exception);
             }
-            // num4 is an int, so the null comparison never holds. The check comes down to the
-            // score plus the next points against targetScore.
-            if (!RuntimeServices.EqualityOperator(num4, null) && num4 + num >= this.settings.rules.targetScore)
+            if (num4 + num >= this.settings.rules.targetScore)
             {
                 playerList[index].AddComponent(typeof(AboutToWinHalo));
                 try
@@ -450,9 +447,9 @@ public class Director : MonoBehaviour
         }
         catch (Exception exception)
         {
-            UnityEngine.Debug.Log(RuntimeServices.op_Addition("** err: ", exception));
-            UnityEngine.Debug.Log(RuntimeServices.op_Addition("index: ", index));
-            UnityEngine.Debug.Log(RuntimeServices.op_Addition("raceResults.Count:", this.raceResults.Count));
+            UnityEngine.Debug.Log("** err: " + exception);
+            UnityEngine.Debug.Log("index: " + index);
+            UnityEngine.Debug.Log("raceResults.Count:" + this.raceResults.Count);
         }
         // This read is outside the try, so a scores array too short for the finishing position
         // throws here as well.
@@ -462,7 +459,7 @@ public class Director : MonoBehaviour
         // first of them wins the tournament.
         if (this.playerScores[index - 1] >= this.settings.rules.targetScore && !this.thereIsAWinner)
         {
-            UnityEngine.Debug.Log(RuntimeServices.op_Addition("WINNER! ", this.settings.playerTemplates[index - 1].name));
+            UnityEngine.Debug.Log("WINNER! " + this.settings.playerTemplates[index - 1].name);
             this.thereIsAWinner = true;
             this.helpers.Screenshot();
             ((IsochronLines)GameObject.Find("racethings").GetComponent(typeof(IsochronLines))).StopDroppingMarkers();
@@ -495,7 +492,7 @@ public class Director : MonoBehaviour
             int lastPlayerIndex = indexesMax - playerIndexes;
             // Players are named "player" plus their 1-based index by CreatePlayer, so the find by
             // name depends on that naming scheme.
-            GameObject player = GameObject.Find(RuntimeServices.op_Addition("player", lastPlayerIndex));
+            GameObject player = GameObject.Find("player" + lastPlayerIndex);
             PlayerController pc = (PlayerController)player.GetComponent(typeof(PlayerController));
             pc.frozen = true;
             player.SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
@@ -518,7 +515,7 @@ public class Director : MonoBehaviour
         // which are fractions of worldWidth.
         float height = (this.settings.worldHeight - (2 * this.settings.menu.outerMargin + (this.settings.numberOfPlayers - 1) * this.settings.menu.innerMargin) * this.settings.worldWidth) / this.settings.numberOfPlayers;
         float depth = this.depthMenu;
-        GameObject gameObject = this.helpers.CreateRectangle(RuntimeServices.op_Addition("raceScoreBackground", index + 1), width, height, false);
+        GameObject gameObject = this.helpers.CreateRectangle("raceScoreBackground" + (index + 1), width, height, false);
         float x = -(0.5f * this.settings.worldWidth) + 0.5f * width + this.settings.menu.outerMargin * this.settings.worldWidth;
         Vector3 position = gameObject.transform.position;
         position.x = x;
@@ -540,8 +537,8 @@ public class Director : MonoBehaviour
         // point, one unit in front.
         go = UnityEngine.Object.Instantiate((UnityEngine.Object)this.settings.menu.menuTextCenteredStyle1, Camera.main.WorldToViewportPoint(gameObject.transform.position + new Vector3((float)0, (float)0, (float)(-1))), Quaternion.identity) as GameObject;
         go.tag = "Menu";
-        go.name = RuntimeServices.op_Addition("score ", index);
-        if (this.settings.scores[index].scoreValue >= 0) go.guiText.text = RuntimeServices.op_Addition("+", this.settings.scores[index].scoreValue.ToString());
+        go.name = "score " + index;
+        if (this.settings.scores[index].scoreValue >= 0) go.guiText.text = "+" + this.settings.scores[index].scoreValue.ToString();
         else
         {
             go.guiText.text = this.settings.scores[index].scoreValue.ToString();
@@ -551,17 +548,11 @@ public class Director : MonoBehaviour
 
     public virtual void DestroyPlayer(GameObject p)
     {
-        object current;
-        Transform transform;
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(p.transform);
-        while (enumerator.MoveNext())
+        foreach (Transform child in p.transform)
         {
-            current = enumerator.Current;
-            transform = current as Transform;
-            UnityRuntimeServices.Update(enumerator, current);
             // The trail is detached before the player is destroyed, so the drawn line stays on
             // screen until ClearWorld removes it by its "Trail" tag.
-            if (((Component)transform).tag == "Trail") ((Component)transform).transform.parent = (Transform)null;
+            if (child.tag == "Trail") child.parent = null;
         }
         AboutToWinHalo aboutToWinHalo = (AboutToWinHalo)p.GetComponent(typeof(AboutToWinHalo));
         if ((UnityEngine.Object)aboutToWinHalo != (UnityEngine.Object)null) aboutToWinHalo.CleanUp();
@@ -603,7 +594,7 @@ public class Director : MonoBehaviour
         GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/vision_screen/VisionScreen", typeof(GameObject)));
         gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, (int)-400.0f);
         visionScreenBehaviour visionScreenBehaviour = (visionScreenBehaviour)gameObject.GetComponent(typeof(visionScreenBehaviour));
-        visionScreenBehaviour.duration = RuntimeServices.UnboxSingle(duration);
+        visionScreenBehaviour.duration = (float)duration;
         visionScreenBehaviour.Go();
     }
 
@@ -617,7 +608,7 @@ public class Director : MonoBehaviour
             // numberOfPlayers slots of activePowerUps); with four players it is the one left over.
             int num3 = 0;
             while (this.activePowerUps.GetRange(0, this.settings.numberOfPlayers).Contains(num3)) ++num3;
-            UnityEngine.Debug.Log(RuntimeServices.op_Addition("powerup unchosen = ", num3));
+            UnityEngine.Debug.Log("powerup unchosen = " + num3);
             // The unused power-up is removed from its slot, and a fresh one from the shuffle bag
             // goes in at the front, so the list keeps its length.
             this.tournamentPowerUps.RemoveAt(num3);
@@ -786,7 +777,7 @@ public class Director : MonoBehaviour
         // 1920x1080 screen gives width about 177.8.
         float num = this.settings.worldHeight / Screen.height;
         this.settings.worldWidth = Screen.width * num;
-        UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("world width:", this.settings.worldWidth), " worldHeight:"), this.settings.worldHeight));
+        UnityEngine.Debug.Log("world width:" + this.settings.worldWidth + " worldHeight:" + this.settings.worldHeight);
     }
 
     public virtual void CleanUp()

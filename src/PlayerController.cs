@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class PlayerController : MonoBehaviour
@@ -127,7 +126,7 @@ public class PlayerController : MonoBehaviour
                     pendingGrip = ((SurfaceController)(hit.collider.gameObject.GetComponent(typeof(SurfaceController)))).grip* baseGrip;
                     // The splat uses the surface being left, so this runs before the current
                     // fields are overwritten.
-                    if (!RuntimeServices.EqualityOperator(currentTerrainTemplate, null) && currentTerrainType != SurfaceType.neutral && currentTerrainController.useTerrainSplats)
+                    if (currentTerrainTemplate != null && currentTerrainType != SurfaceType.neutral && currentTerrainController.useTerrainSplats)
                     {
                         GameObject newSplat = (GameObject)((GameObject)Instantiate((GameObject)Resources.Load("prefabs/terrainSplat", typeof(GameObject)), new Vector3(transform.position.x, transform.position.y, transform.position.z + 10), Quaternion.identity));
                         ((ParticleSystem)newSplat.GetComponent(typeof(ParticleSystem))).renderer.material.color = currentTerrainTemplate.color;

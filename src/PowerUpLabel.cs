@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class PowerUpLabel : MonoBehaviour
@@ -33,7 +32,7 @@ public class PowerUpLabel : MonoBehaviour
             
             gameObject.transform.position = new Vector3(screenLocation.x, screenLocation.y, gameObject.transform.position.z);
             
-            if (!RuntimeServices.EqualityOperator(playerController.powerUp, null))
+            if (playerController.powerUp != null)
                 gameObject.guiText.text = playerController.powerUp.name;
             else
                 gameObject.guiText.text = "--";

@@ -1,5 +1,4 @@
  using UnityEngine;
- using Pathfinding.RVO;
  using System.Linq;
 
 [System.Serializable]

@@ -1,13 +1,12 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [System.Serializable]
 public class ShuffleBag : MonoBehaviour
 {
 	public UnityScript.Lang.Array data = new UnityScript.Lang.Array();
-	public int cursor = (int)(int)-1;
+	public int cursor = -1;
 	
 	/// <summary>
 	/// Pushes num copies of item, and a num of 0 still adds one copy. The cursor then resets so the
@@ -15,41 +14,41 @@ public class ShuffleBag : MonoBehaviour
 	/// </summary>
 	public virtual void Add(object item, int num)
 	{
-		int count = (int)@num;
-		if (@num == 0)
+		int count = num;
+		if (num == 0)
 		{
-			count = (int)(int)1;
+			count = 1;
 		}
-		int remaining = (int)@count;
+		int remaining = count;
 		while (remaining-- != 0)
 		{
-			data.push((object)@item);
+			data.push(item);
 		}
-		cursor = (int)data.length - (int)1;
+		cursor = data.length - 1;
 	}
 	
 	public virtual object Next()
 	{
-		object index = null;
+		int index = 0;
 		object item = null;
-		object result = (object)null;
+		object result = null;
 		// When the cursor reaches 0, data[0] is the last undrawn item. The cursor resets and that
 		// item is returned.
-		if (((int)cursor) < (int)1)
+		if (cursor < 1)
 		{
-			cursor = (int)data.length - (int)1;
-			result = (object)data[(int)0];
+			cursor = data.length - 1;
+			result = data[0];
 		}
 		else
 		{
 			// The int upper bound of Random.Range is exclusive, so +1 includes cursor. The pick is
 			// swapped to cursor and cursor shrinks, so each item is drawn once per pass.
-			index = (object)UnityEngine.Random.Range((int)(int)0, (int)cursor + (int)1);
-			item = (object)data[(int)RuntimeServices.UnboxInt32(index)];
-			data[(int)RuntimeServices.UnboxInt32(index)] = (object)data[(int)cursor];
-			data[(int)cursor] = (object)item;
+			index = UnityEngine.Random.Range(0, cursor + 1);
+			item = data[index];
+			data[index] = data[cursor];
+			data[cursor] = item;
 			cursor--;
-			result = (object)item;
+			result = item;
 		}
 		return result;
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [System.Serializable]
@@ -48,7 +47,7 @@ public class SurfaceController : MonoBehaviour
 	/// </summary>
 	public IEnumerator GetOverlappingSurfaces(UnityEngine.Component callingComponent)
 	{
-		if (RuntimeServices.EqualityOperator(overlappingSurfaces, null))
+		if (overlappingSurfaces == null)
 		{
 			overlappingSurfaces = new System.Collections.ArrayList();
 		}
@@ -82,7 +81,7 @@ public class SurfaceController : MonoBehaviour
 	/// </summary>
 	public virtual void OverlappingTerrainDetected(GameObject terrain)
 	{
-		if (RuntimeServices.EqualityOperator(overlappingSurfaces, null))
+		if (overlappingSurfaces == null)
 		{
 			overlappingSurfaces = new System.Collections.ArrayList();
 		}

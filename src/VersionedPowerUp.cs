@@ -1,5 +1,4 @@
  using UnityEngine;
- using Pathfinding.RVO;
 
 [System.Serializable]
 public class VersionedPowerUp : MonoBehaviour {

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -19,12 +18,8 @@ public class changeCameraBgColor : MonoBehaviour
 
 	public virtual void OnLevelWasLoaded(int level)
 	{
-		// Level index must be within cameraBackgroundColors, or the lookup throws before the null
-		// check.
-		if (!RuntimeServices.EqualityOperator(settings.cameraBackgroundColors[level], null))
-		{
-			Camera.main.backgroundColor = settings.cameraBackgroundColors[level];
-		}
+		// Level index must be within cameraBackgroundColors, or the lookup throws.
+		Camera.main.backgroundColor = settings.cameraBackgroundColors[level];
 	}
 
 	public virtual void Main()

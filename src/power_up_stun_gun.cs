@@ -1,6 +1,5 @@
  using UnityEngine;
  using System.Collections;
- using Pathfinding.RVO;
  using System.Linq;
  using System.Collections.Generic;
 

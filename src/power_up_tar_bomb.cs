@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Tar bomb power-up: the first release fires a bomb toward the target point, and the next press

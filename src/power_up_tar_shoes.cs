@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -22,7 +21,7 @@ public class power_up_tar_shoes : AlwaysOnSpeedMod
 
 	public virtual void TerrainChange(SurfaceType type)
 	{
-		Debug.Log(RuntimeServices.op_Addition("TerrainChange:", typeof(SurfaceType)));
+		Debug.Log("TerrainChange:" + typeof(SurfaceType));
 		if (type == SurfaceType.slow)
 		{
 			// Multiplying by 0.539 cuts pending resistance to about 54 percent on each

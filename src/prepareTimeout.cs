@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -56,19 +55,19 @@ public class prepareTimeout : MonoBehaviour
 		int playerCount = playerTemplates.Length;
 		while (playerIndex < playerCount)
 		{
-			((GUIText)GameObject.Find(RuntimeServices.op_Addition("Ready", playerIndex)).GetComponent(typeof(GUIText))).material.color = playerTemplates[playerIndex].color;
+			((GUIText)GameObject.Find("Ready" + playerIndex).GetComponent(typeof(GUIText))).material.color = playerTemplates[playerIndex].color;
 			playerIndex++;
 		}
 	}
 
 	public virtual void JoystickActionButtonPressed(int ind)
 	{
-		Debug.Log(RuntimeServices.op_Addition("id:", ind));
+		Debug.Log("id:" + ind);
 		// Repeat presses are ignored so one player cannot count twice.
 		if (!readyArray[ind])
 		{
-			GameObject containerObject = GameObject.Find(RuntimeServices.op_Addition("/container/Ready", ind));
-			Debug.Log(RuntimeServices.op_Addition("/container/Ready", ind));
+			GameObject containerObject = GameObject.Find("/container/Ready" + ind);
+			Debug.Log("/container/Ready" + ind);
 			GUIText guiT = (GUIText)containerObject.GetComponent(typeof(GUIText));
 			guiT.text = "Ready!";
 			readyCount++;
@@ -87,7 +86,7 @@ public class prepareTimeout : MonoBehaviour
 		// Stops ready1 to ready4, one-based, unlike the zero-based player ids.
 		for (int i = 1; i < 5; i++)
 		{
-			audioEventSingleton.StopEvent(RuntimeServices.op_Addition("ready", i));
+			audioEventSingleton.StopEvent("ready" + i);
 		}
 		// Run on director so the race continues even if this lobby object goes away.
 		director.StartCoroutine_Auto(director.PrepareRace());

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -31,8 +30,8 @@ public class ts_behaviour : MonoBehaviour
 		adjustedDuration = slowDownFactor * duration;
 		gameObject.animation.Play("ts_fadein");
 		Time.timeScale = slowDownFactor;
-		Debug.Log(RuntimeServices.op_Addition("slowDownFactor:", slowDownFactor));
-		Debug.Log(RuntimeServices.op_Addition("adjustedDuration:", adjustedDuration));
+		Debug.Log("slowDownFactor:" + slowDownFactor);
+		Debug.Log("adjustedDuration:" + adjustedDuration);
 		yield return new WaitForSeconds(adjustedDuration);
 		// Time.timeScale is global, so it must be put back to 1 here or the whole game stays
 		// slowed.
