@@ -162,22 +162,22 @@ public class Director : MonoBehaviour
         {
             // Each surface takes a random unused slot offset by depthTerrain, so surface depths
             // fill depthTerrain .. depthTerrain+num-1 in random order.
-            for (int index2 = 1; index2 <= array[index]; ++index2) this.worldBuilder.CreateSurface(index, (float)0, (float)0, this.settings.worldWidth, this.settings.worldHeight, this.settings.surfaces[index].sizeMin, this.settings.surfaces[index].sizeMax, (int)(this.ReturnAndRemoveRandomDepth(list) + this.depthTerrain));
+            for (int index2 = 1; index2 <= array[index]; ++index2) this.worldBuilder.CreateSurface(index, 0, 0, this.settings.worldWidth, this.settings.worldHeight, this.settings.surfaces[index].sizeMin, this.settings.surfaces[index].sizeMax, (int)(this.ReturnAndRemoveRandomDepth(list) + this.depthTerrain));
         }
         // Puts the goal on the right side, inset by the goal margin. Example: width 100 and margin
         // 0.1 give x = 45.
-        this.worldBuilder.CreateGoal(0.5f * ((1 - this.settings.goal.margin) * this.settings.worldWidth), (float)0);
+        this.worldBuilder.CreateGoal(0.5f * ((1 - this.settings.goal.margin) * this.settings.worldWidth), 0);
         // Moves terrain toward the goal and vertically after it exists, since OptimizeLayout reads
         // the goal's position.
         this.OptimizeLayout("regular");
         // The box covers the players' start strip at the left edge, so any terrain overlapping the
         // start region is removed after layout.
-        Bounds bounds = new Bounds(new Vector3(-0.5f * this.settings.worldWidth + 0.5f * this.settings.playerStartWidth * this.settings.worldWidth, (float)0, this.depthTerrain), new Vector3(this.settings.playerStartWidth * this.settings.worldWidth, this.depthBackground, this.settings.worldHeight));
+        Bounds bounds = new Bounds(new Vector3(-0.5f * this.settings.worldWidth + 0.5f * this.settings.playerStartWidth * this.settings.worldWidth, 0, this.depthTerrain), new Vector3(this.settings.playerStartWidth * this.settings.worldWidth, this.depthBackground, this.settings.worldHeight));
         GameObject[] array2 = GameObject.FindGameObjectsWithTag("Terrain");
         int index3 = 0;
         GameObject[] terrains = array2;
         int terrainCount = terrains.Length;
-        for (; index3 < terrainCount; ++index3) if (bounds.Intersects(terrains[index3].renderer.bounds)) UnityEngine.Object.Destroy((UnityEngine.Object)terrains[index3].gameObject);
+        for (; index3 < terrainCount; ++index3) if (bounds.Intersects(terrains[index3].renderer.bounds)) UnityEngine.Object.Destroy(terrains[index3].gameObject);
     }
 
     public virtual void AssignPowerUps()
@@ -226,7 +226,7 @@ public class Director : MonoBehaviour
 
     public virtual void SetupStartRegion(float width)
     {
-        this.startRegionBox = this.worldBuilder.CreateStartRegion(2, -0.5f * this.settings.worldWidth + 0.5f * width, (float)0, width, this.settings.worldHeight, (int)this.depthStartRegion);
+        this.startRegionBox = this.worldBuilder.CreateStartRegion(2, -0.5f * this.settings.worldWidth + 0.5f * width, 0, width, this.settings.worldHeight, (int)this.depthStartRegion);
     }
 
     public virtual IEnumerator StartCountDown()
@@ -236,7 +236,7 @@ public class Director : MonoBehaviour
         yield return new WaitForSeconds(this.settings.timing.preRacePause);
         // The countdown is skipped if the start region has already been destroyed during the
         // pre-race pause.
-        if ((UnityEngine.Object)this.startRegionBox.gameObject != (UnityEngine.Object)null)
+        if (this.startRegionBox.gameObject != null)
         {
             this.countDownCounter = 0;
             this.InvokeRepeating("DoCountDownClick", 1f, 1f);
@@ -305,9 +305,9 @@ public class Director : MonoBehaviour
         }
         // Destroy takes effect at the end of the frame, so the box's transform can still be read
         // on the next line for the barrier effect.
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.startRegionBox.gameObject);
+        UnityEngine.Object.Destroy(this.startRegionBox.gameObject);
         gameObject2 = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/barrierdestroy", typeof(GameObject)), this.startRegionBox.transform.position, Quaternion.identity);
-        UnityEngine.Object.Destroy((UnityEngine.Object)gameObject2, (float)2);
+        UnityEngine.Object.Destroy(gameObject2, 2);
         ((IsochronLines)GameObject.Find("racethings").GetComponent(typeof(IsochronLines))).StartDroppingMarkers();
     }
 
@@ -344,19 +344,19 @@ public class Director : MonoBehaviour
         GameObject gameObject2 = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
         gameObject2.transform.parent = gameObject.transform;
         // The cylinder is scaled by the template size on x and z, but its height (y) is kept at 1.
-        gameObject2.transform.localScale = new Vector3((float)1, (float)1, (float)1) * this.settings.playerTemplates[index - 1].size;
+        gameObject2.transform.localScale = new Vector3(1, 1, 1) * this.settings.playerTemplates[index - 1].size;
         Vector3 localScale = gameObject2.transform.localScale;
         localScale.y = 1f;
         gameObject2.transform.localScale = localScale;
-        gameObject2.transform.localPosition = new Vector3((float)0, (float)0, (float)0);
+        gameObject2.transform.localPosition = new Vector3(0, 0, 0);
         gameObject2.renderer.material.color = color;
         gameObject2.tag = "PlayerCore";
         Rigidbody rigidbody = (Rigidbody)gameObject2.AddComponent(typeof(Rigidbody));
         rigidbody.isKinematic = true;
-        gameObject.transform.rotation = Quaternion.Euler((float)270, (float)0, (float)0);
+        gameObject.transform.rotation = Quaternion.Euler(270, 0, 0);
         // Players sit in the start strip's centre, spaced playerStartSpread apart and centred on y
         // = 0. Example: four players with spread 10 get y = 15, 5, -5, -15.
-        gameObject.transform.position = new Vector3(-0.5f * ((1 - this.settings.playerStartWidth) * this.settings.worldWidth), -(index - 1) * this.settings.playerStartSpread + 0.5f * ((this.settings.numberOfPlayers - 1) * this.settings.playerStartSpread), (float)(-10));
+        gameObject.transform.position = new Vector3(-0.5f * ((1 - this.settings.playerStartWidth) * this.settings.worldWidth), -(index - 1) * this.settings.playerStartSpread + 0.5f * ((this.settings.numberOfPlayers - 1) * this.settings.playerStartSpread), -10);
         gameObject.tag = "Player";
         gameObject.AddComponent(typeof(PlayerController));
         PlayerController playerController = null;
@@ -369,7 +369,7 @@ public class Director : MonoBehaviour
         gameObject3.transform.parent = gameObject.transform;
         gameObject3.AddComponent(typeof(MeshRenderer));
         gameObject3.AddComponent(typeof(VectrosityTrail));
-        gameObject3.transform.localPosition = new Vector3((float)0, (float)(-1), (float)0);
+        gameObject3.transform.localPosition = new Vector3(0, -1, 0);
         gameObject3.tag = "Trail";
         gameObject3.renderer.material = new Material(Shader.Find("TrailShader"));
         gameObject3.renderer.material.color = color;
@@ -394,7 +394,7 @@ public class Director : MonoBehaviour
             aboutToWinHalo = (AboutToWinHalo)playerList[index].GetComponent(typeof(AboutToWinHalo));
             // Old halos are removed first so a player who can no longer win in one step loses the
             // halo after each finish.
-            if ((UnityEngine.Object)aboutToWinHalo != (UnityEngine.Object)null) aboutToWinHalo.CleanUp();
+            if (aboutToWinHalo != null) aboutToWinHalo.CleanUp();
             num3 = ((PlayerController)playerList[index].GetComponent(typeof(PlayerController))).index;
             num4 = default(int);
             try
@@ -531,11 +531,11 @@ public class Director : MonoBehaviour
         gameObject.renderer.material.color = this.settings.playerTemplates[this.raceResults[index] - 1].color;
         // Score rows survive level loads and are only removed through the "Menu" tag in
         // ClearWorld.
-        UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)gameObject);
+        UnityEngine.Object.DontDestroyOnLoad(gameObject);
         gameObject.tag = "Menu";
         // GUIText uses viewport coordinates, so the label is placed at the rectangle's viewport
         // point, one unit in front.
-        go = UnityEngine.Object.Instantiate((UnityEngine.Object)this.settings.menu.menuTextCenteredStyle1, Camera.main.WorldToViewportPoint(gameObject.transform.position + new Vector3((float)0, (float)0, (float)(-1))), Quaternion.identity) as GameObject;
+        go = UnityEngine.Object.Instantiate(this.settings.menu.menuTextCenteredStyle1, Camera.main.WorldToViewportPoint(gameObject.transform.position + new Vector3(0, 0, -1)), Quaternion.identity) as GameObject;
         go.tag = "Menu";
         go.name = "score " + index;
         if (this.settings.scores[index].scoreValue >= 0) go.guiText.text = "+" + this.settings.scores[index].scoreValue.ToString();
@@ -543,7 +543,7 @@ public class Director : MonoBehaviour
         {
             go.guiText.text = this.settings.scores[index].scoreValue.ToString();
         }
-        go.guiText.material.color = new Color((float)0, (float)0, (float)0, (float)1);
+        go.guiText.material.color = new Color(0, 0, 0, 1);
     }
 
     public virtual void DestroyPlayer(GameObject p)
@@ -555,8 +555,8 @@ public class Director : MonoBehaviour
             if (child.tag == "Trail") child.parent = null;
         }
         AboutToWinHalo aboutToWinHalo = (AboutToWinHalo)p.GetComponent(typeof(AboutToWinHalo));
-        if ((UnityEngine.Object)aboutToWinHalo != (UnityEngine.Object)null) aboutToWinHalo.CleanUp();
-        UnityEngine.Object.Destroy((UnityEngine.Object)p);
+        if (aboutToWinHalo != null) aboutToWinHalo.CleanUp();
+        UnityEngine.Object.Destroy(p);
     }
 
     public virtual IEnumerator EndRace()
@@ -567,7 +567,7 @@ public class Director : MonoBehaviour
         int playerCount = playerList.Length;
         for (; index < playerCount; ++index) playerList[index].SendMessage("RaceHasEnded", SendMessageOptions.DontRequireReceiver);
         this.helpers.Screenshot();
-        yield return new WaitForSeconds((float)5);
+        yield return new WaitForSeconds(5);
         this.StartCoroutine(this.HandleMenu());
     }
 
@@ -579,7 +579,7 @@ public class Director : MonoBehaviour
         this.StartCoroutine(this.PrepareRace());
         yield return new WaitForSeconds(this.settings.timing.durationScoreOverview);
         this.gameState = "Reflection";
-        AudioSource.PlayClipAtPoint((AudioClip)Resources.Load("sound/vision_buildup", typeof(AudioClip)), ((Component)Camera.main).transform.position, (float)1);
+        AudioSource.PlayClipAtPoint((AudioClip)Resources.Load("sound/vision_buildup", typeof(AudioClip)), Camera.main.transform.position, 1);
         yield return new WaitForSeconds(this.settings.timing.durationReflection);
         this.gameState = "Vision";
         this.FadeOutVisionScreen(this.settings.timing.durationVision);
@@ -638,38 +638,38 @@ public class Director : MonoBehaviour
         for (playerCount = players.Length; index < playerCount; ++index)
         {
             players[index].SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
-            UnityEngine.Object.Destroy((UnityEngine.Object)players[index]);
+            UnityEngine.Object.Destroy(players[index]);
         }
         array2 = GameObject.FindGameObjectsWithTag("Trail");
         int index2 = 0;
         GameObject[] trails = array2;
         int trailCount;
-        for (trailCount = trails.Length; index2 < trailCount; ++index2) UnityEngine.Object.Destroy((UnityEngine.Object)trails[index2].gameObject);
+        for (trailCount = trails.Length; index2 < trailCount; ++index2) UnityEngine.Object.Destroy(trails[index2].gameObject);
         array3 = GameObject.FindGameObjectsWithTag("Goal");
         int index3 = 0;
         GameObject[] goals = array3;
         int goalCount;
-        for (goalCount = goals.Length; index3 < goalCount; ++index3) UnityEngine.Object.Destroy((UnityEngine.Object)goals[index3].gameObject);
+        for (goalCount = goals.Length; index3 < goalCount; ++index3) UnityEngine.Object.Destroy(goals[index3].gameObject);
         array4 = GameObject.FindGameObjectsWithTag("Terrain");
         int index4 = 0;
         GameObject[] terrains = array4;
         int terrainCount;
-        for (terrainCount = terrains.Length; index4 < terrainCount; ++index4) UnityEngine.Object.Destroy((UnityEngine.Object)terrains[index4].gameObject);
+        for (terrainCount = terrains.Length; index4 < terrainCount; ++index4) UnityEngine.Object.Destroy(terrains[index4].gameObject);
         array5 = GameObject.FindGameObjectsWithTag("StartRegion");
         int index5 = 0;
         GameObject[] startRegions = array5;
         int startRegionCount;
-        for (startRegionCount = startRegions.Length; index5 < startRegionCount; ++index5) UnityEngine.Object.Destroy((UnityEngine.Object)startRegions[index5].gameObject);
+        for (startRegionCount = startRegions.Length; index5 < startRegionCount; ++index5) UnityEngine.Object.Destroy(startRegions[index5].gameObject);
         array6 = GameObject.FindGameObjectsWithTag("Background");
         int index6 = 0;
         GameObject[] backgrounds = array6;
         int backgroundCount;
-        for (backgroundCount = backgrounds.Length; index6 < backgroundCount; ++index6) UnityEngine.Object.Destroy((UnityEngine.Object)backgrounds[index6].gameObject);
+        for (backgroundCount = backgrounds.Length; index6 < backgroundCount; ++index6) UnityEngine.Object.Destroy(backgrounds[index6].gameObject);
         array7 = GameObject.FindGameObjectsWithTag("Menu");
         int index7 = 0;
         GameObject[] menus = array7;
         int menuCount;
-        for (menuCount = menus.Length; index7 < menuCount; ++index7) UnityEngine.Object.Destroy((UnityEngine.Object)menus[index7].gameObject);
+        for (menuCount = menus.Length; index7 < menuCount; ++index7) UnityEngine.Object.Destroy(menus[index7].gameObject);
     }
 
     public virtual void OptimizeLayout(string type)
@@ -701,7 +701,7 @@ public class Director : MonoBehaviour
                 num2 = (single2 / 2 - size) / (single2 - num) * UnityEngine.Random.Range(1f, 1f);
                 array2 = GameObject.FindGameObjectsWithTag("Goal");
                 // The Scale by (1,1,0) keeps z, so the move never changes depth order.
-                terrains[index2].gameObject.transform.position = terrains[index2].gameObject.transform.position + num2 * Vector3.Scale((array2[0].gameObject.transform.position - terrains[index2].gameObject.transform.position), new Vector3((float)1, (float)1, (float)0));
+                terrains[index2].gameObject.transform.position = terrains[index2].gameObject.transform.position + num2 * Vector3.Scale((array2[0].gameObject.transform.position - terrains[index2].gameObject.transform.position), new Vector3(1, 1, 0));
                 float newY;
                 Vector3 position;
                 if (((SurfaceController)terrains[index2].gameObject.GetComponent(typeof(SurfaceController))).type == SurfaceType.slow)
@@ -717,7 +717,7 @@ public class Director : MonoBehaviour
                 }
                 else if (((SurfaceController)terrains[index2].gameObject.GetComponent(typeof(SurfaceController))).type == SurfaceType.speed)
                 {
-                    num2 = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range((float)0, 1f);
+                    num2 = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range(0, 1f);
                     // Speed surfaces are pushed away from the centre toward the nearer top or
                     // bottom edge, by up to the full gap to worldHeight/2.
                     newY = Mathf.Sign(terrains[index2].gameObject.transform.position.y) * (Mathf.Abs(terrains[index2].gameObject.transform.position.y) + num2 * (this.settings.worldHeight / 2 - Mathf.Abs(terrains[index2].gameObject.transform.position.y)));
@@ -765,10 +765,10 @@ public class Director : MonoBehaviour
                 burst = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/playerBurst", typeof(GameObject)), playerList[index2].transform.position, Quaternion.identity);
                 playerList[index2].SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
                 this.DestroyPlayer(playerList[index2]);
-                UnityEngine.Object.Destroy((UnityEngine.Object)burst, (float)1);
+                UnityEngine.Object.Destroy(burst, 1);
             }
         }
-        AudioSource.PlayClipAtPoint((AudioClip)Resources.Load("sound/playerExplode", typeof(AudioClip)), ((Component)Camera.main).transform.position, 0.2f);
+        AudioSource.PlayClipAtPoint((AudioClip)Resources.Load("sound/playerExplode", typeof(AudioClip)), Camera.main.transform.position, 0.2f);
     }
 
     public virtual void SetWorldWidth()

@@ -8,7 +8,7 @@ using UnityScript.Lang;
 [System.Serializable]
 public class Goal
 {
-	public float margin = (float)(float)0;
+	public float margin = 0;
 	public Color color1;
 	public Color color2;
 	public Color color3;

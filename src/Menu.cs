@@ -9,7 +9,7 @@ using UnityScript.Lang;
 [System.Serializable]
 public class Menu
 {
-	public GUISkin gameSkin = (GUISkin)null;
+	public GUISkin gameSkin = null;
 	public float outerMargin;
 	public float innerMargin;
 	public float scoreBitsMargin;
@@ -17,10 +17,10 @@ public class Menu
 	public Color inactiveColor;
 	public Color powerUpDescriptionColor;
 	public Color backgroundColor;
-	public GameObject menuTextCenteredStyle1 = (GameObject)null;
-	public GameObject menuTextLeftStyle1 = (GameObject)null;
-	public Texture2D basicTexture = (Texture2D)null;
-	public Texture2D negativePointTexture = (Texture2D)null;
-	public Texture2D pointTexture = (Texture2D)null;
-	public Font fontMedium = (Font)null;
+	public GameObject menuTextCenteredStyle1 = null;
+	public GameObject menuTextLeftStyle1 = null;
+	public Texture2D basicTexture = null;
+	public Texture2D negativePointTexture = null;
+	public Texture2D pointTexture = null;
+	public Font fontMedium = null;
 }

@@ -6,13 +6,13 @@ using UnityScript.Lang;
 public class PlayerTemplate
 {
 	public string name;
-	public float mass = (float)(float)1;
-	public float size = (float)(float)0;
+	public float mass = 1;
+	public float size = 0;
 	public Color color;
 	
 	public PlayerTemplate()
 	{
 		// Sets the same default mass of 1 that the field initialiser gives.
-		mass = (float)1;
+		mass = 1;
 	}
 }

@@ -7,16 +7,16 @@ public class PowerUp
 {
 	public string name;
 	public string folderName;
-	public Texture2D texture = (Texture2D)null;
+	public Texture2D texture = null;
 	public string scriptToAttachToPlayer;
-	public float versionNumber = (float)(float)0;
-	public bool live = (bool)true;
+	public float versionNumber = 0;
+	public bool live = true;
 	[HideInInspector]
-	public TextAsset descriptionTextAsset = (TextAsset)null;
+	public TextAsset descriptionTextAsset = null;
 	
 	public PowerUp()
 	{
-		live = (bool)true;
+		live = true;
 	}
 	
 	public virtual string GetDescription()
@@ -24,7 +24,7 @@ public class PowerUp
 		// Loads again from Resources on every call, from power_ups/<folderName>/description.
 		descriptionTextAsset = (TextAsset)Resources.Load("power_ups/" + folderName + "/description", typeof(TextAsset));
 		// Gives an empty string when no description asset exists.
-		return (string)((UnityEngine.Object)descriptionTextAsset != (UnityEngine.Object)null ? descriptionTextAsset.text : string.Empty);
+		return descriptionTextAsset != null ? descriptionTextAsset.text : string.Empty;
 	}
 	
 	public virtual void AttachToPlayer(GameObject p)
@@ -32,6 +32,6 @@ public class PowerUp
 		// Adds the component named in scriptToAttachToPlayer. The object must also carry a
 		// PlayerController, which then records this power-up.
 		p.AddComponent(scriptToAttachToPlayer);
-		((PlayerController)(PlayerController)p.GetComponent(typeof(PlayerController))).powerUp = (PowerUp)this;
+		((PlayerController)p.GetComponent(typeof(PlayerController))).powerUp = this;
 	}
 }

@@ -8,7 +8,7 @@ using UnityScript.Lang;
 [System.Serializable]
 public class Score
 {
-	public int name = (int)(int)0;
-	public int scoreValue = (int)(int)0;
-	public string rankingName = (string)(string)null;
+	public int name = 0;
+	public int scoreValue = 0;
+	public string rankingName = null;
 }

@@ -6,20 +6,20 @@ using UnityScript.Lang;
 public class SpeedAdjustAttacher : MonoBehaviour
 {
 	public float maxAdjust;
-	public float decayTime = (float)(float)0;
-	private float startTime = (float)(float)0;
-	private float endTime = (float)(float)0;
-	public float speedAdjustVal = (float)(float)0;
+	public float decayTime = 0;
+	private float startTime = 0;
+	private float endTime = 0;
+	public float speedAdjustVal = 0;
 	
 	public void Start()
 	{
-		startTime = (float)Time.time;
-		endTime = (float)Time.time + decayTime;
+		startTime = Time.time;
+		endTime = Time.time + decayTime;
 	}
 	
 	public void Update()
 	{
-		if (!(((float)Time.time) < endTime))
+		if (!(Time.time < endTime))
 		{
 			// Removes only this component, not its GameObject.
 			UnityEngine.Object.Destroy(this);
@@ -30,7 +30,7 @@ public class SpeedAdjustAttacher : MonoBehaviour
 			float blendFactor = elapsedTime / decayTime;
 			// Eases from maxAdjust toward 1. For example, maxAdjust 0.5 with decayTime 2 gives
 			// 0.75 after 1 second.
-			speedAdjustVal = Mathf.Lerp(maxAdjust, (float)1, blendFactor);
+			speedAdjustVal = Mathf.Lerp(maxAdjust, 1, blendFactor);
 		}
 	}
 	

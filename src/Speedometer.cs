@@ -5,19 +5,19 @@ using UnityScript.Lang;
 [System.Serializable]
 public class Speedometer : MonoBehaviour
 {
-	public GameObject player = (GameObject)null;
-	public PlayerController playerController = (PlayerController)null;
+	public GameObject player = null;
+	public PlayerController playerController = null;
 	
 	public void Start()
 	{
-		playerController = (PlayerController)(PlayerController)player.GetComponent(typeof(PlayerController));
-		gameObject.guiText.material.color = new Color((float)0.60f, (float)0.60f, (float)0.60f, (float)1);
+		playerController = (PlayerController)player.GetComponent(typeof(PlayerController));
+		gameObject.guiText.material.color = new Color(0.60f, 0.60f, 0.60f, 1);
 	}
 	
 	public void Update()
 	{
 		// The label destroys itself once its player is gone, so it never outlives the player.
-		if ((UnityEngine.Object)player == (UnityEngine.Object)null)
+		if (player == null)
 		{
 			UnityEngine.Object.Destroy(gameObject);
 		}

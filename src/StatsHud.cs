@@ -5,12 +5,12 @@ using UnityScript.Lang;
 [System.Serializable]
 public class StatsHud : MonoBehaviour
 {
-	public Director director = (Director)null;
-	public int playerIndex = (int)(int)0;
+	public Director director = null;
+	public int playerIndex = 0;
 	
 	public void Awake()
 	{
-		director = (Director)(Director)UnityEngine.GameObject.Find("Base").GetComponent(typeof(Director));
+		director = (Director)UnityEngine.GameObject.Find("Base").GetComponent(typeof(Director));
 	}
 	
 	public void Update()

@@ -7,10 +7,10 @@ public class Surface
 {
 	public SurfaceType name;
 	public Color color;
-	public int amountMin = (int)(int)0;
-	public int amountMax = (int)(int)0;
-	public float sizeMin = (float)(float)0;
-	public float sizeMax = (float)(float)0;
+	public int amountMin = 0;
+	public int amountMax = 0;
+	public float sizeMin = 0;
+	public float sizeMax = 0;
 	/// <summary>
 	/// Copied onto SurfaceController by SetType, together with grip, color and name.
 	/// </summary>

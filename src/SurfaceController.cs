@@ -8,13 +8,13 @@ using UnityScript.Lang;
 public class SurfaceController : MonoBehaviour
 {
 	public SurfaceType type;
-	public float resistance = (float)(float)0;
-	public float grip = (float)(float)0;
-	public Surface template = (Surface)null;
-	public bool useTerrainSplats = (bool)false;
-	public System.Collections.ArrayList overlappingSurfaces = (System.Collections.ArrayList)null;
-	private Settings settings = (Settings)null;
-	private Helpers helpers = (Helpers)null;
+	public float resistance = 0;
+	public float grip = 0;
+	public Surface template = null;
+	public bool useTerrainSplats = false;
+	public System.Collections.ArrayList overlappingSurfaces = null;
+	private Settings settings = null;
+	private Helpers helpers = null;
 	
 	public void Awake()
 	{
@@ -35,7 +35,7 @@ public class SurfaceController : MonoBehaviour
 		type = surface.name;
 		resistance = surface.resistance;
 		grip = surface.grip;
-		template = (Surface)surface;
+		template = surface;
 		gameObject.renderer.material = new Material(UnityEngine.Shader.Find("SurfaceShader"));
 		gameObject.renderer.material.color = surface.color;
 		gameObject.name = "terrain " + surface.name;
@@ -68,7 +68,7 @@ public class SurfaceController : MonoBehaviour
 		checker.rigidbody.isKinematic = true;
 		checker.collider.isTrigger = true;
 		checker.transform.rotation = gameObject.transform.rotation;
-		checker.transform.position = gameObject.transform.TransformPoint(new Vector3((float)0, (float)0, (float)0));
+		checker.transform.position = gameObject.transform.TransformPoint(new Vector3(0, 0, 0));
 		// Parented so it follows this surface while the step runs.
 		checker.transform.parent = transform;
 		// One fixed update lets physics report trigger contacts before the clone is destroyed.
@@ -93,8 +93,8 @@ public class SurfaceController : MonoBehaviour
 		// The payload is [this surface, overlap list], and the receiver reads it by position.
 		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
 		array.push(this.gameObject);
-		array.push((object)overlappingSurfaces);
-		callingComponent.SendMessage("ProcessOverlappingSurfaces", (object)array);
+		array.push(overlappingSurfaces);
+		callingComponent.SendMessage("ProcessOverlappingSurfaces", array);
 	}
 	
 	public void Main()

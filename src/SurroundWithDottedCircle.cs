@@ -5,25 +5,25 @@ using UnityScript.Lang;
 [System.Serializable]
 public class SurroundWithDottedCircle : MonoBehaviour
 {
-	public VectorLine circleVectorLine = (VectorLine)null;
-	public Vector3[] circlePointsArray = (Vector3[])null;
-	public int segments = (int)20;
-	public float radius = (float)5;
-	public float circleThickness = (float)2;
-	public float circleTexturescale = (float)4.6f;
-	public float offsetX = (float)-1.32f;
-	public float offsetY = (float)-0.53f;
-	public Color col = (Color)UnityEngine.Color.cyan;
-	public bool dotted = (bool)true;
-	public float baseRotateSpeed = (float)-8;
-	public float rotateSpeed = (float)(float)0;
-	public float currentRotation = (float)(float)0;
-	public float rotateSpeedModifier = (float)1;
+	public VectorLine circleVectorLine = null;
+	public Vector3[] circlePointsArray = null;
+	public int segments = 20;
+	public float radius = 5;
+	public float circleThickness = 2;
+	public float circleTexturescale = 4.6f;
+	public float offsetX = -1.32f;
+	public float offsetY = -0.53f;
+	public Color col = UnityEngine.Color.cyan;
+	public bool dotted = true;
+	public float baseRotateSpeed = -8;
+	public float rotateSpeed = 0;
+	public float currentRotation = 0;
+	public float rotateSpeedModifier = 1;
 	
 	public void Awake()
 	{
 		// One extra point closes the ellipse, so 20 segments need 21 points.
-		circlePointsArray = new Vector3[segments + (int)1];
+		circlePointsArray = new Vector3[segments + 1];
 	}
 	
 	/// <summary>
@@ -31,7 +31,7 @@ public class SurroundWithDottedCircle : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		circleVectorLine = new VectorLine("myLine", circlePointsArray, col, (Material)null, circleThickness, LineType.Continuous, Joins.Weld);
+		circleVectorLine = new VectorLine("myLine", circlePointsArray, col, null, circleThickness, LineType.Continuous, Joins.Weld);
 		if (dotted)
 		{
 			circleVectorLine.material = (Material)UnityEngine.Resources.Load("materials/greydashed", typeof(Material));
@@ -43,7 +43,7 @@ public class SurroundWithDottedCircle : MonoBehaviour
 		// Rotation advances per frame, not per second, so it depends on frame rate.
 		rotateSpeed = baseRotateSpeed * rotateSpeedModifier;
 		currentRotation += rotateSpeed;
-		if ((object)circleVectorLine != null)
+		if (circleVectorLine != null)
 		{
 			circleVectorLine.MakeEllipse(gameObject.transform.position, gameObject.transform.up, radius, radius, segments, currentRotation);
 			circleVectorLine.SetTextureScale(circleTexturescale);

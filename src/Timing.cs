@@ -8,13 +8,13 @@ using UnityScript.Lang;
 [System.Serializable]
 public class Timing
 {
-	public float preRacePause = (float)(float)0;
-	public float waitToEndRace = (float)(float)0;
-	public float waitForLastPlayer = (float)(float)0;
-	public float tournamentScoreSheetDuration = (float)(float)0;
-	public float waitAfterLastPowerUp = (float)(float)0;
-	public float durationScoreOverview = (float)(float)0;
-	public float durationReflection = (float)(float)0;
-	public float durationVisionFlash = (float)(float)0;
-	public float durationVision = (float)(float)0;
+	public float preRacePause = 0;
+	public float waitToEndRace = 0;
+	public float waitForLastPlayer = 0;
+	public float tournamentScoreSheetDuration = 0;
+	public float waitAfterLastPowerUp = 0;
+	public float durationScoreOverview = 0;
+	public float durationReflection = 0;
+	public float durationVisionFlash = 0;
+	public float durationVision = 0;
 }

@@ -10,5 +10,5 @@ public class TronTrailSection
 {
 	public Vector3 point;
 	public Vector3 upDir;
-	public float time = (float)(float)0;
+	public float time = 0;
 }

@@ -5,8 +5,8 @@ using UnityScript.Lang;
 [System.Serializable]
 public class UndoTextureScaling : MonoBehaviour
 {
-	public float scaleFactor = (float)(float)0;
-	public Material[] materials = (Material[])null;
+	public float scaleFactor = 0;
+	public Material[] materials = null;
 	
 	public void Start()
 	{
@@ -19,7 +19,7 @@ public class UndoTextureScaling : MonoBehaviour
 	/// </summary>
 	public virtual void UndoScaling()
 	{
-		int i = (int)0;
+		int i = 0;
 		// renderer.materials returns per-renderer instances, not shared materials.
 		Material[] rendererMaterials = renderer.materials;
 		foreach (Material material in rendererMaterials)

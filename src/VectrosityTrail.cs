@@ -7,18 +7,18 @@ using UnityScript.Lang;
 [System.Serializable]
 public class VectrosityTrail : MonoBehaviour
 {
-	public Material lineMaterial = (Material)null;
-	public int maxPoints = (int)1000;
-	public float updateInterval = (float)0.030f;
-	public bool createGap = (bool)false;
-	public float proportionOfPlayerWidth = (float)0.4f;
-	private VectorLine trailLine = (VectorLine)null;
-	private int trailIndex = (int)(int)0;
-	private Vector3[] trailPoints = (Vector3[])null;
-	private float trailDepth = (float)(float)0;
-	public bool keepGoing = (bool)false;
+	public Material lineMaterial = null;
+	public int maxPoints = 1000;
+	public float updateInterval = 0.030f;
+	public bool createGap = false;
+	public float proportionOfPlayerWidth = 0.4f;
+	private VectorLine trailLine = null;
+	private int trailIndex = 0;
+	private Vector3[] trailPoints = null;
+	private float trailDepth = 0;
+	public bool keepGoing = false;
 	public Color color;
-	public float widthInPixels = (float)(float)0;
+	public float widthInPixels = 0;
 	
 	/// <summary>
 	/// Needs a parent with a PlayerController and an object tagged Goal in the scene.
@@ -27,7 +27,7 @@ public class VectrosityTrail : MonoBehaviour
 	{
 		color = ((PlayerController)gameObject.transform.parent.GetComponent(typeof(PlayerController))).playerTemplate.color;
 		// Trail points sit at a fixed z, 4 units past the goal's z.
-		trailDepth = UnityEngine.GameObject.FindGameObjectWithTag("Goal").transform.position.z + (float)4;
+		trailDepth = UnityEngine.GameObject.FindGameObjectWithTag("Goal").transform.position.z + 4;
 	}
 	
 	public void Start()
@@ -43,7 +43,7 @@ public class VectrosityTrail : MonoBehaviour
 	
 	public IEnumerator DrawingLoop()
 	{
-		keepGoing = (bool)true;
+		keepGoing = true;
 		StartNewLine();
 		while (keepGoing)
 		{
@@ -56,17 +56,17 @@ public class VectrosityTrail : MonoBehaviour
 			yield return new WaitForSeconds(updateInterval);
 			// Only the last few points are drawn each pass, so each Draw3D covers a short segment.
 			trailLine.maxDrawIndex = trailIndex;
-			trailLine.minDrawIndex = trailIndex - (int)3;
+			trailLine.minDrawIndex = trailIndex - 3;
 			// A line needs two points, so index 0 alone is not drawn.
-			if (((int)trailIndex) > (int)0)
+			if (trailIndex > 0)
 			{
 				trailLine.Draw3D();
 			}
 			// When the array is full, a new line starts at the last point so the trail continues
 			// unbroken.
-			if ((trailIndex += (int)1) == maxPoints)
+			if ((trailIndex += 1) == maxPoints)
 			{
-				StartNewLine(trailPoints[trailIndex - (int)1]);
+				StartNewLine(trailPoints[trailIndex - 1]);
 			}
 		}
 	}
@@ -76,12 +76,12 @@ public class VectrosityTrail : MonoBehaviour
 	/// </summary>
 	public virtual void StartNewLine(Vector3 startPoint)
 	{
-		trailIndex = (int)(int)1;
+		trailIndex = 1;
 		trailPoints = new Vector3[maxPoints];
-		trailPoints[(int)0] = startPoint;
+		trailPoints[0] = startPoint;
 		trailLine = new VectorLine("TrailVectorLine", trailPoints, color, lineMaterial, widthInPixels, LineType.Continuous);
-		trailLine.SetTextureScale((float)1);
-		createGap = (bool)false;
+		trailLine.SetTextureScale(1);
+		createGap = false;
 	}
 	
 	/// <summary>
@@ -89,11 +89,11 @@ public class VectrosityTrail : MonoBehaviour
 	/// </summary>
 	public virtual void StartNewLine()
 	{
-		trailIndex = (int)(int)0;
+		trailIndex = 0;
 		trailPoints = new Vector3[maxPoints];
 		trailLine = new VectorLine("TrailVectorLine", trailPoints, color, lineMaterial, widthInPixels, LineType.Continuous);
-		trailLine.SetTextureScale((float)1);
-		createGap = (bool)false;
+		trailLine.SetTextureScale(1);
+		createGap = false;
 	}
 	
 	/// <summary>
@@ -101,12 +101,12 @@ public class VectrosityTrail : MonoBehaviour
 	/// </summary>
 	public virtual void CreateTrailGap()
 	{
-		createGap = (bool)true;
+		createGap = true;
 	}
 	
 	public virtual void StopDrawing()
 	{
-		keepGoing = (bool)false;
+		keepGoing = false;
 	}
 	
 	/// <summary>
@@ -115,8 +115,8 @@ public class VectrosityTrail : MonoBehaviour
 	/// </summary>
 	public virtual Rect BoundsToScreenRect(Bounds bounds)
 	{
-		Vector3 p1 = UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(bounds.min.x, bounds.max.y, (float)0));
-		Vector3 p2 = UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(bounds.max.x, bounds.min.y, (float)0));
+		Vector3 p1 = UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(bounds.min.x, bounds.max.y, 0));
+		Vector3 p2 = UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(bounds.max.x, bounds.min.y, 0));
 		return new Rect(p1.x, ((Screen.height) - p1.y), ((p2.x) - p1.x), ((p1.y) - p2.y));
 	}
 	
@@ -127,14 +127,14 @@ public class VectrosityTrail : MonoBehaviour
 	{
 		trailPoints[trailIndex] = gameObject.transform.position;
 		trailLine.maxDrawIndex = trailIndex;
-		trailLine.minDrawIndex = trailIndex - (int)3;
-		if (((int)trailIndex) > (int)0)
+		trailLine.minDrawIndex = trailIndex - 3;
+		if (trailIndex > 0)
 		{
 			trailLine.Draw3D();
 		}
-		if ((trailIndex += (int)1) == maxPoints)
+		if ((trailIndex += 1) == maxPoints)
 		{
-			keepGoing = (bool)false;
+			keepGoing = false;
 		}
 	}
 	

@@ -7,22 +7,22 @@ using UnityScript.Lang;
 [System.Serializable]
 public class WinnerNotice : MonoBehaviour
 {
-	public GUIText guitext = (GUIText)null;
-	public PlayerTemplate winner = (PlayerTemplate)null;
-	public KeyCode[] actionButtons = (KeyCode[])null;
-	public Director director = (Director)null;
-	public Settings settings = (Settings)null;
-	public Helpers helpers = (Helpers)null;
-	public bool acceptPresses = (bool)false;
+	public GUIText guitext = null;
+	public PlayerTemplate winner = null;
+	public KeyCode[] actionButtons = null;
+	public Director director = null;
+	public Settings settings = null;
+	public Helpers helpers = null;
+	public bool acceptPresses = false;
 	
 	public void Awake()
 	{
 		// Requires a Base object carrying Settings, Director, Helpers and
 		// JoystickButtonBroadcaster. This object is registered to receive button messages.
 		GameObject baseObj = (GameObject)UnityEngine.GameObject.Find("Base");
-		settings = (Settings)(Settings)baseObj.GetComponent(typeof(Settings));
-		director = (Director)(Director)baseObj.GetComponent(typeof(Director));
-		helpers = (Helpers)(Helpers)baseObj.GetComponent(typeof(Helpers));
+		settings = (Settings)baseObj.GetComponent(typeof(Settings));
+		director = (Director)baseObj.GetComponent(typeof(Director));
+		helpers = (Helpers)baseObj.GetComponent(typeof(Helpers));
 		guitext = (GUIText)gameObject.GetComponent(typeof(GUIText));
 		winner = director.tournamentWinner;
 		((JoystickButtonBroadcaster)UnityEngine.GameObject.Find("Base").GetComponent(typeof(JoystickButtonBroadcaster))).AddListener(gameObject);
@@ -46,12 +46,12 @@ public class WinnerNotice : MonoBehaviour
 		}
 		// 4 joysticks × 4 buttons. The slot index is (joystick-1)*4 + button; for example,
 		// joystick 2 button 3 goes to slot 7.
-		actionButtons = (KeyCode[])(KeyCode[])new KeyCode[(int)16];
-		int j = (int)0;
-		while (((int)j) < (int)4)
+		actionButtons = new KeyCode[16];
+		int j = 0;
+		while (j < 4)
 		{
-			int i = (int)1;
-			while (((int)i) < (int)5)
+			int i = 1;
+			while (i < 5)
 			{
 				try
 				{
@@ -67,9 +67,9 @@ public class WinnerNotice : MonoBehaviour
 		}
 		guitext.text = winner.name + " has defeated them all!";
 		UnityEngine.Camera.main.backgroundColor = winner.color;
-		yield return new WaitForSeconds((float)3);
+		yield return new WaitForSeconds(3);
 		// From here on, any gamepad button press starts a new tournament.
-		acceptPresses = (bool)true;
+		acceptPresses = true;
 		// The prompt texts appear only once presses are accepted.
 		UnityEngine.GameObject.Find("text3").guiText.enabled = true;
 		UnityEngine.GameObject.Find("text4").guiText.enabled = true;

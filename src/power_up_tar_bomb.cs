@@ -45,12 +45,12 @@ public class power_up_tar_bomb : ProjectilePowerUp
         // bomb is in flight detonates it.
         if (this.usesRemaining > 0 && !this.beingUsedRightNow)
             base.ShowTargetLine();
-        else if ((UnityEngine.Object)this.tarBomb != (UnityEngine.Object)null && this.beingUsedRightNow)
+        else if (this.tarBomb != null && this.beingUsedRightNow)
         {
             UnityEngine.AudioSource.PlayClipAtPoint(this.detonateSound, UnityEngine.Camera.main.transform.position, 0.5f);
             // Destroy is deferred to the end of the frame, so the bomb's position can still be
             // read below.
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.tarBomb);
+            UnityEngine.Object.Destroy(this.tarBomb);
             this.bombInFlight = false;
             int surfaceTypeIndex = 1;
             float focusX = this.tarBomb.transform.position.x;
@@ -64,9 +64,9 @@ public class power_up_tar_bomb : ProjectilePowerUp
             // Each new surface takes a fresh depth from the director so it layers over the
             // existing terrain.
             float depth = this.director.ReturnAndUpdateDepthForAdditionalTerrain();
-            this.worldBuilder.CreateSurface(surfaceTypeIndex, focusX, focusY, (float)spreadWidth, (float)spreadHeight, sizeMin, sizeMax, (int)depth);
+            this.worldBuilder.CreateSurface(surfaceTypeIndex, focusX, focusY, spreadWidth, spreadHeight, sizeMin, sizeMax, (int)depth);
             UnityEngine.Camera.main.animation.Play("camShake");
-            yield return (object)new UnityEngine.WaitForSeconds(this.postUseDelay);
+            yield return new UnityEngine.WaitForSeconds(this.postUseDelay);
             // The next launch stays blocked until postUseDelay has passed after detonation.
             this.beingUsedRightNow = false;
         }
@@ -81,7 +81,7 @@ public class power_up_tar_bomb : ProjectilePowerUp
         {
             this.beingUsedRightNow = this.bombInFlight = true;
             UnityEngine.AudioSource.PlayClipAtPoint(this.activateSound, UnityEngine.Camera.main.transform.position, 0.1f);
-            this.tarBomb = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)(UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/TarBombWrapper", typeof(UnityEngine.GameObject)));
+            this.tarBomb = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/TarBombWrapper", typeof(UnityEngine.GameObject)));
             this.tarBomb.transform.position = this.gameObject.transform.position;
             UnityEngine.Vector3 vector3 = this.targetPoint;
             // The target is flattened to the bomb's own z so LookAt turns it only within the play
@@ -90,10 +90,10 @@ public class power_up_tar_bomb : ProjectilePowerUp
             this.tarBomb.transform.LookAt(vector3);
             TarBomb tarBomb = (TarBomb)this.tarBomb.GetComponent(typeof(TarBomb));
             tarBomb.setSpeed(this.speed);
-            this.launchBlast = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)(UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/LaunchBlast", typeof(UnityEngine.GameObject)));
+            this.launchBlast = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/LaunchBlast", typeof(UnityEngine.GameObject)));
             // The launch blast sits 5 units ahead of the player and 1 unit nearer in z, so it
             // draws in front of the player.
-            this.launchBlast.transform.position = this.transform.position + this.transform.forward * (float)5;
+            this.launchBlast.transform.position = this.transform.position + this.transform.forward * 5;
             this.launchBlast.transform.rotation = this.gameObject.transform.rotation;
             float z1 = this.gameObject.transform.position.z - 1;
             UnityEngine.Vector3 vector = this.launchBlast.transform.position;
@@ -108,16 +108,16 @@ public class power_up_tar_bomb : ProjectilePowerUp
     {
         PlayerController component = (PlayerController)winningPlayer.GetComponent(typeof(PlayerController));
         // The blast is removed only when this power-up's own player wins.
-        if (component.index == this.playerController.index && (UnityEngine.Object)this.launchBlast != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.launchBlast);
+        if (component.index == this.playerController.index && this.launchBlast != null)
+            UnityEngine.Object.Destroy(this.launchBlast);
     }
 
     public override void CleanUp()
     {
-        if ((UnityEngine.Object)this.launchBlast != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.launchBlast);
-        if ((UnityEngine.Object)this.tarBomb != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.tarBomb);
+        if (this.launchBlast != null)
+            UnityEngine.Object.Destroy(this.launchBlast);
+        if (this.tarBomb != null)
+            UnityEngine.Object.Destroy(this.tarBomb);
         base.HideTargetLine();
     }
 
@@ -125,7 +125,7 @@ public class power_up_tar_bomb : ProjectilePowerUp
     {
         base.Update();
         // A bomb that left the world bounds before it was detonated frees the lock.
-        if (this.bombInFlight && (UnityEngine.Object)this.tarBomb == (UnityEngine.Object)null)
+        if (this.bombInFlight && this.tarBomb == null)
             this.bombInFlight = this.beingUsedRightNow = false;
     }
 }
