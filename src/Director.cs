@@ -145,24 +145,24 @@ public class Director : MonoBehaviour
     public virtual void CreateWorld()
     {
         this.worldBuilder.CreateBackground(0, this.settings.worldWidth, this.settings.worldHeight, (int)this.depthBackground);
-        int[] array = new int[this.settings.surfaces.Length];
-        int num = default(int);
+        int[] amounts = new int[this.settings.surfaces.Length];
+        int surfaceCount = 0;
         for (int index = 0; index < this.settings.surfaces.Length; ++index)
         {
             // Random.Range with int arguments leaves out the maximum, hence the +1 so amountMax
             // itself can be drawn.
-            array[index] = UnityEngine.Random.Range(this.settings.surfaces[index].amountMin, (this.settings.surfaces[index].amountMax + 1));
-            num += array[index];
+            amounts[index] = UnityEngine.Random.Range(this.settings.surfaces[index].amountMin, (this.settings.surfaces[index].amountMax + 1));
+            surfaceCount += amounts[index];
         }
-        List<int> list = new List<int>();
+        List<int> depths = new List<int>();
         // Builds one distinct depth slot per surface about to be made, so no two surfaces share a
         // depth and overlap order stays stable.
-        for (int index = 0; index < num; ++index) list.Add(index);
+        for (int index = 0; index < surfaceCount; ++index) depths.Add(index);
         for (int index = 0; index < this.settings.surfaces.Length; ++index)
         {
             // Each surface takes a random unused slot offset by depthTerrain, so surface depths
-            // fill depthTerrain .. depthTerrain+num-1 in random order.
-            for (int index2 = 1; index2 <= array[index]; ++index2) this.worldBuilder.CreateSurface(index, 0, 0, this.settings.worldWidth, this.settings.worldHeight, this.settings.surfaces[index].sizeMin, this.settings.surfaces[index].sizeMax, (int)(this.ReturnAndRemoveRandomDepth(list) + this.depthTerrain));
+            // fill depthTerrain .. depthTerrain+surfaceCount-1 in random order.
+            for (int index2 = 1; index2 <= amounts[index]; ++index2) this.worldBuilder.CreateSurface(index, 0, 0, this.settings.worldWidth, this.settings.worldHeight, this.settings.surfaces[index].sizeMin, this.settings.surfaces[index].sizeMax, (int)(this.ReturnAndRemoveRandomDepth(depths) + this.depthTerrain));
         }
         // Puts the goal on the right side, inset by the goal margin. Example: width 100 and margin
         // 0.1 give x = 45.
@@ -173,53 +173,33 @@ public class Director : MonoBehaviour
         // The box covers the players' start strip at the left edge, so any terrain overlapping the
         // start region is removed after layout.
         Bounds bounds = new Bounds(new Vector3(-0.5f * this.settings.worldWidth + 0.5f * this.settings.playerStartWidth * this.settings.worldWidth, 0, this.depthTerrain), new Vector3(this.settings.playerStartWidth * this.settings.worldWidth, this.depthBackground, this.settings.worldHeight));
-        GameObject[] array2 = GameObject.FindGameObjectsWithTag("Terrain");
-        int index3 = 0;
-        GameObject[] terrains = array2;
-        int terrainCount = terrains.Length;
-        for (; index3 < terrainCount; ++index3) if (bounds.Intersects(terrains[index3].renderer.bounds)) UnityEngine.Object.Destroy(terrains[index3].gameObject);
+        foreach (GameObject terrain in GameObject.FindGameObjectsWithTag("Terrain")) if (bounds.Intersects(terrain.renderer.bounds)) UnityEngine.Object.Destroy(terrain);
     }
 
     public virtual void AssignPowerUps()
     {
-        GameObject[] playerGameObjects = GameObject.FindGameObjectsWithTag("Player");
-        int index2;
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
         if (this.settings.powerUpDebug)
         {
-            index2 = 0;
-            int index = 0;
-            GameObject[] players = playerGameObjects;
-            int playerCount = players.Length;
-            for (; index < playerCount; ++index)
+            for (int index = 0; index < players.Length; ++index)
             {
-                this.settings.powerUps[this.settings.powerUpDebugArray[index2]].AttachToPlayer(players[index]);
-                ++index2;
+                this.settings.powerUps[this.settings.powerUpDebugArray[index]].AttachToPlayer(players[index]);
             }
             return;
         }
         if (this.settings.autoAssignPowerUps)
         {
-            index2 = 0;
-            int index = 0;
-            GameObject[] players = playerGameObjects;
-            int playerCount = players.Length;
-            for (; index < playerCount; ++index)
+            for (int index = 0; index < players.Length; ++index)
             {
-                this.tournamentPowerUps[index2].AttachToPlayer(players[index]);
-                ++index2;
+                this.tournamentPowerUps[index].AttachToPlayer(players[index]);
             }
             return;
         }
         if (this.raceNumber > 1)
         {
-            index2 = 0;
-            int index = 0;
-            GameObject[] players = playerGameObjects;
-            int playerCount = players.Length;
-            for (; index < playerCount; ++index)
+            for (int index = 0; index < players.Length; ++index)
             {
-                this.tournamentPowerUps[this.activePowerUps[index2]].AttachToPlayer(players[index]);
-                ++index2;
+                this.tournamentPowerUps[this.activePowerUps[index]].AttachToPlayer(players[index]);
             }
         }
     }
@@ -243,11 +223,7 @@ public class Director : MonoBehaviour
             this.StartCoroutine(this.PlayCountDownPoem());
             // Players get "CheatStart" after 3 s, before the release on the fourth click.
             yield return new WaitForSeconds(3f);
-            GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
-            int index = 0;
-            GameObject[] playerList = players;
-            int playerCount = playerList.Length;
-            for (; index < playerCount; ++index) playerList[index].SendMessage("CheatStart", SendMessageOptions.DontRequireReceiver);
+            foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player")) player.SendMessage("CheatStart", SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -259,24 +235,19 @@ public class Director : MonoBehaviour
 
     public virtual void ConfinePlayers()
     {
-        GameObject[] array = GameObject.FindGameObjectsWithTag("Player");
-        PlayerController playerController;
-        int index = 0;
-        GameObject[] players = array;
-        int playerCount = players.Length;
-        for (; index < playerCount; ++index)
+        foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player"))
         {
-            playerController = (PlayerController)players[index].GetComponent(typeof(PlayerController));
+            PlayerController playerController = (PlayerController)player.GetComponent(typeof(PlayerController));
             playerController.confinePlayerToStartRegion = true;
         }
     }
 
     public virtual void DoCountDownClick()
     {
-        GameObject gameObject = GameObject.FindGameObjectWithTag("Goal");
-        GameObject gameObject2 = (GameObject)Resources.Load("prefabs/circle/CircleDrawer", typeof(GameObject));
-        GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(gameObject2, gameObject.transform.position, Quaternion.identity);
-        DrawExpandingCircle drawExpandingCircle = (DrawExpandingCircle)gameObject3.GetComponent(typeof(DrawExpandingCircle));
+        GameObject goal = GameObject.FindGameObjectWithTag("Goal");
+        GameObject circleDrawerPrefab = (GameObject)Resources.Load("prefabs/circle/CircleDrawer", typeof(GameObject));
+        GameObject circleDrawer = (GameObject)UnityEngine.Object.Instantiate(circleDrawerPrefab, goal.transform.position, Quaternion.identity);
+        DrawExpandingCircle drawExpandingCircle = (DrawExpandingCircle)circleDrawer.GetComponent(typeof(DrawExpandingCircle));
         drawExpandingCircle.width = 1.3f;
         drawExpandingCircle.maxScale = 70;
         // The fourth click (counter 3) releases the players. The first click comes 1 s after the
@@ -289,25 +260,18 @@ public class Director : MonoBehaviour
     {
         this.CancelInvoke("DoCountDownClick");
         this.drawTrails = true;
-        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
-        PlayerController playerController;
-        VectrosityTrail vectrosityTrail;
-        GameObject gameObject2;
-        int index = 0;
-        GameObject[] playerList = players;
-        int playerCount = playerList.Length;
-        for (; index < playerCount; ++index)
+        foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player"))
         {
-            playerController = (PlayerController)playerList[index].GetComponent(typeof(PlayerController));
+            PlayerController playerController = (PlayerController)player.GetComponent(typeof(PlayerController));
             playerController.confinePlayerToStartRegion = false;
-            vectrosityTrail = (VectrosityTrail)playerList[index].transform.Find("trail").GetComponent(typeof(VectrosityTrail));
+            VectrosityTrail vectrosityTrail = (VectrosityTrail)player.transform.Find("trail").GetComponent(typeof(VectrosityTrail));
             vectrosityTrail.StartDrawing();
         }
         // Destroy takes effect at the end of the frame, so the box's transform can still be read
         // on the next line for the barrier effect.
         UnityEngine.Object.Destroy(this.startRegionBox.gameObject);
-        gameObject2 = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/barrierdestroy", typeof(GameObject)), this.startRegionBox.transform.position, Quaternion.identity);
-        UnityEngine.Object.Destroy(gameObject2, 2);
+        GameObject barrierDestroy = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/barrierdestroy", typeof(GameObject)), this.startRegionBox.transform.position, Quaternion.identity);
+        UnityEngine.Object.Destroy(barrierDestroy, 2);
         ((IsochronLines)GameObject.Find("racethings").GetComponent(typeof(IsochronLines))).StartDroppingMarkers();
     }
 
@@ -315,9 +279,9 @@ public class Director : MonoBehaviour
     {
         // The integer Range leaves out depthList.Count, so the index is always valid. An empty
         // list throws.
-        int num = UnityEngine.Random.Range(0, depthList.Count);
-        int result = depthList[num];
-        depthList.RemoveAt(num);
+        int index = UnityEngine.Random.Range(0, depthList.Count);
+        int result = depthList[index];
+        depthList.RemoveAt(index);
         return result;
     }
 
@@ -340,40 +304,39 @@ public class Director : MonoBehaviour
 
     public virtual GameObject CreatePlayer(int index, Color color)
     {
-        GameObject gameObject = new GameObject("player" + index);
-        GameObject gameObject2 = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
-        gameObject2.transform.parent = gameObject.transform;
+        GameObject player = new GameObject("player" + index);
+        GameObject cylinder = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
+        cylinder.transform.parent = player.transform;
         // The cylinder is scaled by the template size on x and z, but its height (y) is kept at 1.
-        gameObject2.transform.localScale = new Vector3(1, 1, 1) * this.settings.playerTemplates[index - 1].size;
-        Vector3 localScale = gameObject2.transform.localScale;
+        cylinder.transform.localScale = new Vector3(1, 1, 1) * this.settings.playerTemplates[index - 1].size;
+        Vector3 localScale = cylinder.transform.localScale;
         localScale.y = 1f;
-        gameObject2.transform.localScale = localScale;
-        gameObject2.transform.localPosition = new Vector3(0, 0, 0);
-        gameObject2.renderer.material.color = color;
-        gameObject2.tag = "PlayerCore";
-        Rigidbody rigidbody = (Rigidbody)gameObject2.AddComponent(typeof(Rigidbody));
+        cylinder.transform.localScale = localScale;
+        cylinder.transform.localPosition = new Vector3(0, 0, 0);
+        cylinder.renderer.material.color = color;
+        cylinder.tag = "PlayerCore";
+        Rigidbody rigidbody = (Rigidbody)cylinder.AddComponent(typeof(Rigidbody));
         rigidbody.isKinematic = true;
-        gameObject.transform.rotation = Quaternion.Euler(270, 0, 0);
+        player.transform.rotation = Quaternion.Euler(270, 0, 0);
         // Players sit in the start strip's centre, spaced playerStartSpread apart and centred on y
         // = 0. Example: four players with spread 10 get y = 15, 5, -5, -15.
-        gameObject.transform.position = new Vector3(-0.5f * ((1 - this.settings.playerStartWidth) * this.settings.worldWidth), -(index - 1) * this.settings.playerStartSpread + 0.5f * ((this.settings.numberOfPlayers - 1) * this.settings.playerStartSpread), -10);
-        gameObject.tag = "Player";
-        gameObject.AddComponent(typeof(PlayerController));
-        PlayerController playerController = null;
-        playerController = (PlayerController)gameObject.GetComponent(typeof(PlayerController));
+        player.transform.position = new Vector3(-0.5f * ((1 - this.settings.playerStartWidth) * this.settings.worldWidth), -(index - 1) * this.settings.playerStartSpread + 0.5f * ((this.settings.numberOfPlayers - 1) * this.settings.playerStartSpread), -10);
+        player.tag = "Player";
+        player.AddComponent(typeof(PlayerController));
+        PlayerController playerController = (PlayerController)player.GetComponent(typeof(PlayerController));
         playerController.index = index;
         playerController.settings = (Settings)this.gameObject.GetComponent(typeof(Settings));
         playerController.director = (Director)this.gameObject.GetComponent(typeof(Director));
         playerController.playerTemplate = this.settings.playerTemplates[index - 1];
-        GameObject gameObject3 = new GameObject("trail");
-        gameObject3.transform.parent = gameObject.transform;
-        gameObject3.AddComponent(typeof(MeshRenderer));
-        gameObject3.AddComponent(typeof(VectrosityTrail));
-        gameObject3.transform.localPosition = new Vector3(0, -1, 0);
-        gameObject3.tag = "Trail";
-        gameObject3.renderer.material = new Material(Shader.Find("TrailShader"));
-        gameObject3.renderer.material.color = color;
-        return gameObject;
+        GameObject trail = new GameObject("trail");
+        trail.transform.parent = player.transform;
+        trail.AddComponent(typeof(MeshRenderer));
+        trail.AddComponent(typeof(VectrosityTrail));
+        trail.transform.localPosition = new Vector3(0, -1, 0);
+        trail.tag = "Trail";
+        trail.renderer.material = new Material(Shader.Find("TrailShader"));
+        trail.renderer.material.color = color;
+        return player;
     }
 
     public virtual void UpdateHalos()
@@ -381,38 +344,31 @@ public class Director : MonoBehaviour
         // Uses the points for the next finishing position, raceResults.Count, so a halo marks
         // every player who would reach targetScore by finishing next. scores needs one more entry
         // than the number of finishers, or this throws.
-        int num = this.settings.scores[this.raceResults.Count].scoreValue;
-        GameObject[] players = this.GetPlayers();
-        AboutToWinHalo aboutToWinHalo;
-        int num3, num4;
-        Animation animation;
-        int index = 0;
-        GameObject[] playerList = players;
-        int playerCount = playerList.Length;
-        for (; index < playerCount; ++index)
+        int nextPoints = this.settings.scores[this.raceResults.Count].scoreValue;
+        foreach (GameObject player in this.GetPlayers())
         {
-            aboutToWinHalo = (AboutToWinHalo)playerList[index].GetComponent(typeof(AboutToWinHalo));
+            AboutToWinHalo aboutToWinHalo = (AboutToWinHalo)player.GetComponent(typeof(AboutToWinHalo));
             // Old halos are removed first so a player who can no longer win in one step loses the
             // halo after each finish.
             if (aboutToWinHalo != null) aboutToWinHalo.CleanUp();
-            num3 = ((PlayerController)playerList[index].GetComponent(typeof(PlayerController))).index;
-            num4 = default(int);
+            int playerIndex = ((PlayerController)player.GetComponent(typeof(PlayerController))).index;
+            int score = 0;
             try
             {
                 // PlayerController.index is 1-based, hence the -1. An index outside playerScores
                 // (4 slots) is logged and treated as score 0.
-                num4 = this.playerScores[num3 - 1];
+                score = this.playerScores[playerIndex - 1];
             }
             catch (Exception exception)
             {
                 UnityEngine.Debug.Log("No score available:" + exception);
             }
-            if (num4 + num >= this.settings.rules.targetScore)
+            if (score + nextPoints >= this.settings.rules.targetScore)
             {
-                playerList[index].AddComponent(typeof(AboutToWinHalo));
+                player.AddComponent(typeof(AboutToWinHalo));
                 try
                 {
-                    animation = (Animation)playerList[index].AddComponent(typeof(Animation));
+                    Animation animation = (Animation)player.AddComponent(typeof(Animation));
                     animation.AddClip((AnimationClip)Resources.Load("animations/pulseRadiusCoefficient", typeof(AnimationClip)), "pulse");
                     animation.Play("pulse");
                 }
@@ -515,27 +471,27 @@ public class Director : MonoBehaviour
         // which are fractions of worldWidth.
         float height = (this.settings.worldHeight - (2 * this.settings.menu.outerMargin + (this.settings.numberOfPlayers - 1) * this.settings.menu.innerMargin) * this.settings.worldWidth) / this.settings.numberOfPlayers;
         float depth = this.depthMenu;
-        GameObject gameObject = this.helpers.CreateRectangle("raceScoreBackground" + (index + 1), width, height, false);
+        GameObject background = this.helpers.CreateRectangle("raceScoreBackground" + (index + 1), width, height, false);
         float x = -(0.5f * this.settings.worldWidth) + 0.5f * width + this.settings.menu.outerMargin * this.settings.worldWidth;
-        Vector3 position = gameObject.transform.position;
+        Vector3 position = background.transform.position;
         position.x = x;
-        gameObject.transform.position = position;
+        background.transform.position = position;
         float y = 0.5f * this.settings.worldHeight - this.settings.menu.outerMargin * this.settings.worldWidth - 0.5f * height - index * (height + this.settings.menu.innerMargin * this.settings.worldWidth);
-        position = gameObject.transform.position;
+        position = background.transform.position;
         position.y = y;
-        gameObject.transform.position = position;
-        position = gameObject.transform.position;
+        background.transform.position = position;
+        position = background.transform.position;
         position.z = depth;
-        gameObject.transform.position = position;
-        gameObject.renderer.material = new Material(Shader.Find("SurfaceShader"));
-        gameObject.renderer.material.color = this.settings.playerTemplates[this.raceResults[index] - 1].color;
+        background.transform.position = position;
+        background.renderer.material = new Material(Shader.Find("SurfaceShader"));
+        background.renderer.material.color = this.settings.playerTemplates[this.raceResults[index] - 1].color;
         // Score rows survive level loads and are only removed through the "Menu" tag in
         // ClearWorld.
-        UnityEngine.Object.DontDestroyOnLoad(gameObject);
-        gameObject.tag = "Menu";
+        UnityEngine.Object.DontDestroyOnLoad(background);
+        background.tag = "Menu";
         // GUIText uses viewport coordinates, so the label is placed at the rectangle's viewport
         // point, one unit in front.
-        go = UnityEngine.Object.Instantiate(this.settings.menu.menuTextCenteredStyle1, Camera.main.WorldToViewportPoint(gameObject.transform.position + new Vector3(0, 0, -1)), Quaternion.identity) as GameObject;
+        go = UnityEngine.Object.Instantiate(this.settings.menu.menuTextCenteredStyle1, Camera.main.WorldToViewportPoint(background.transform.position + new Vector3(0, 0, -1)), Quaternion.identity) as GameObject;
         go.tag = "Menu";
         go.name = "score " + index;
         if (this.settings.scores[index].scoreValue >= 0) go.guiText.text = "+" + this.settings.scores[index].scoreValue.ToString();
@@ -561,11 +517,7 @@ public class Director : MonoBehaviour
 
     public virtual IEnumerator EndRace()
     {
-        GameObject[] players = this.GetPlayers();
-        int index = 0;
-        GameObject[] playerList = players;
-        int playerCount = playerList.Length;
-        for (; index < playerCount; ++index) playerList[index].SendMessage("RaceHasEnded", SendMessageOptions.DontRequireReceiver);
+        foreach (GameObject player in this.GetPlayers()) player.SendMessage("RaceHasEnded", SendMessageOptions.DontRequireReceiver);
         this.helpers.Screenshot();
         yield return new WaitForSeconds(5);
         this.StartCoroutine(this.HandleMenu());
@@ -585,15 +537,15 @@ public class Director : MonoBehaviour
         this.FadeOutVisionScreen(this.settings.timing.durationVision);
         yield return new WaitForSeconds(this.settings.timing.durationVision);
         this.SwapUnusedPowerUp();
-        UnityEngine.Debug.Log((object)"*************************************");
+        UnityEngine.Debug.Log("*************************************");
         this.gameState = "PowerUpSelection";
     }
 
     public virtual void FadeOutVisionScreen(object duration)
     {
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/vision_screen/VisionScreen", typeof(GameObject)));
-        gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, (int)-400.0f);
-        visionScreenBehaviour visionScreenBehaviour = (visionScreenBehaviour)gameObject.GetComponent(typeof(visionScreenBehaviour));
+        GameObject visionScreen = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/vision_screen/VisionScreen", typeof(GameObject)));
+        visionScreen.transform.position = new Vector3(visionScreen.transform.position.x, visionScreen.transform.position.y, -400);
+        visionScreenBehaviour visionScreenBehaviour = (visionScreenBehaviour)visionScreen.GetComponent(typeof(visionScreenBehaviour));
         visionScreenBehaviour.duration = (float)duration;
         visionScreenBehaviour.Go();
     }
@@ -606,12 +558,12 @@ public class Director : MonoBehaviour
         {
             // The first index that none of this race's players picked (their picks are the first
             // numberOfPlayers slots of activePowerUps); with four players it is the one left over.
-            int num3 = 0;
-            while (this.activePowerUps.GetRange(0, this.settings.numberOfPlayers).Contains(num3)) ++num3;
-            UnityEngine.Debug.Log("powerup unchosen = " + num3);
+            int unchosen = 0;
+            while (this.activePowerUps.GetRange(0, this.settings.numberOfPlayers).Contains(unchosen)) ++unchosen;
+            UnityEngine.Debug.Log("powerup unchosen = " + unchosen);
             // The unused power-up is removed from its slot, and a fresh one from the shuffle bag
             // goes in at the front, so the list keeps its length.
-            this.tournamentPowerUps.RemoveAt(num3);
+            this.tournamentPowerUps.RemoveAt(unchosen);
             this.tournamentPowerUps.Insert(0, this.shuffleBag.Next() as PowerUp);
         }
     }
@@ -625,105 +577,62 @@ public class Director : MonoBehaviour
     {
         this.countDownCounter = 0;
         this.CancelInvoke("DoCountDownClick");
-        GameObject[] array = GameObject.FindGameObjectsWithTag("Player");
-        GameObject[] array2;
-        GameObject[] array3;
-        GameObject[] array4;
-        GameObject[] array5;
-        GameObject[] array6;
-        GameObject[] array7;
-        int index = 0;
-        GameObject[] players = array;
-        int playerCount;
-        for (playerCount = players.Length; index < playerCount; ++index)
+        foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player"))
         {
-            players[index].SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
-            UnityEngine.Object.Destroy(players[index]);
+            player.SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
+            UnityEngine.Object.Destroy(player);
         }
-        array2 = GameObject.FindGameObjectsWithTag("Trail");
-        int index2 = 0;
-        GameObject[] trails = array2;
-        int trailCount;
-        for (trailCount = trails.Length; index2 < trailCount; ++index2) UnityEngine.Object.Destroy(trails[index2].gameObject);
-        array3 = GameObject.FindGameObjectsWithTag("Goal");
-        int index3 = 0;
-        GameObject[] goals = array3;
-        int goalCount;
-        for (goalCount = goals.Length; index3 < goalCount; ++index3) UnityEngine.Object.Destroy(goals[index3].gameObject);
-        array4 = GameObject.FindGameObjectsWithTag("Terrain");
-        int index4 = 0;
-        GameObject[] terrains = array4;
-        int terrainCount;
-        for (terrainCount = terrains.Length; index4 < terrainCount; ++index4) UnityEngine.Object.Destroy(terrains[index4].gameObject);
-        array5 = GameObject.FindGameObjectsWithTag("StartRegion");
-        int index5 = 0;
-        GameObject[] startRegions = array5;
-        int startRegionCount;
-        for (startRegionCount = startRegions.Length; index5 < startRegionCount; ++index5) UnityEngine.Object.Destroy(startRegions[index5].gameObject);
-        array6 = GameObject.FindGameObjectsWithTag("Background");
-        int index6 = 0;
-        GameObject[] backgrounds = array6;
-        int backgroundCount;
-        for (backgroundCount = backgrounds.Length; index6 < backgroundCount; ++index6) UnityEngine.Object.Destroy(backgrounds[index6].gameObject);
-        array7 = GameObject.FindGameObjectsWithTag("Menu");
-        int index7 = 0;
-        GameObject[] menus = array7;
-        int menuCount;
-        for (menuCount = menus.Length; index7 < menuCount; ++index7) UnityEngine.Object.Destroy(menus[index7].gameObject);
+        foreach (GameObject trail in GameObject.FindGameObjectsWithTag("Trail")) UnityEngine.Object.Destroy(trail);
+        foreach (GameObject goal in GameObject.FindGameObjectsWithTag("Goal")) UnityEngine.Object.Destroy(goal);
+        foreach (GameObject terrain in GameObject.FindGameObjectsWithTag("Terrain")) UnityEngine.Object.Destroy(terrain);
+        foreach (GameObject startRegion in GameObject.FindGameObjectsWithTag("StartRegion")) UnityEngine.Object.Destroy(startRegion);
+        foreach (GameObject background in GameObject.FindGameObjectsWithTag("Background")) UnityEngine.Object.Destroy(background);
+        foreach (GameObject menu in GameObject.FindGameObjectsWithTag("Menu")) UnityEngine.Object.Destroy(menu);
     }
 
     public virtual void OptimizeLayout(string type)
     {
-        GameObject[] array;
-        float num, single2;
-        int index;
         if (type == "regular")
         {
-            array = GameObject.FindGameObjectsWithTag("Terrain");
-            num = this.settings.surfaces[0].sizeMin;
-            single2 = 0;
-            for (index = 0; index < this.settings.surfaces.Length; ++index)
+            float sizeMin = this.settings.surfaces[0].sizeMin;
+            float sizeMax = 0;
+            for (int index = 0; index < this.settings.surfaces.Length; ++index)
             {
-                num = Mathf.Min(num, this.settings.surfaces[index].sizeMin);
-                single2 = Mathf.Max(single2, this.settings.surfaces[index].sizeMax);
+                sizeMin = Mathf.Min(sizeMin, this.settings.surfaces[index].sizeMin);
+                sizeMax = Mathf.Max(sizeMax, this.settings.surfaces[index].sizeMax);
             }
-            float num2, size;
-            GameObject[] array2;
-            int index2 = 0;
-            GameObject[] terrains = array;
-            int terrainCount = terrains.Length;
-            for (; index2 < terrainCount; ++index2)
+            foreach (GameObject terrain in GameObject.FindGameObjectsWithTag("Terrain"))
             {
-                size = ((BoxCollider)terrains[index2].GetComponent(typeof(BoxCollider))).size.x;
+                float size = ((BoxCollider)terrain.GetComponent(typeof(BoxCollider))).size.x;
                 // Smaller surfaces are pulled harder toward the goal. The random factor Range(1,1)
                 // is always 1, so the pull is fixed by size. Divides by zero if every surface has
                 // equal sizeMin and sizeMax.
-                num2 = (single2 / 2 - size) / (single2 - num) * UnityEngine.Random.Range(1f, 1f);
-                array2 = GameObject.FindGameObjectsWithTag("Goal");
+                float share = (sizeMax / 2 - size) / (sizeMax - sizeMin) * UnityEngine.Random.Range(1f, 1f);
+                GameObject[] goals = GameObject.FindGameObjectsWithTag("Goal");
                 // The Scale by (1,1,0) keeps z, so the move never changes depth order.
-                terrains[index2].gameObject.transform.position = terrains[index2].gameObject.transform.position + num2 * Vector3.Scale((array2[0].gameObject.transform.position - terrains[index2].gameObject.transform.position), new Vector3(1, 1, 0));
+                terrain.transform.position = terrain.transform.position + share * Vector3.Scale((goals[0].transform.position - terrain.transform.position), new Vector3(1, 1, 0));
                 float newY;
                 Vector3 position;
-                if (((SurfaceController)terrains[index2].gameObject.GetComponent(typeof(SurfaceController))).type == SurfaceType.slow)
+                if (((SurfaceController)terrain.GetComponent(typeof(SurfaceController))).type == SurfaceType.slow)
                 {
                     // Slow surfaces are pulled toward the centre line by a share tied to their
                     // size. The share is taken against surfaces[1]'s size range whatever their own
                     // index is.
-                    num2 = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range(0.3f, 1f);
-                    newY = terrains[index2].gameObject.transform.position.y - terrains[index2].gameObject.transform.position.y * num2;
-                    position = terrains[index2].gameObject.transform.position;
+                    share = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range(0.3f, 1f);
+                    newY = terrain.transform.position.y - terrain.transform.position.y * share;
+                    position = terrain.transform.position;
                     position.y = newY;
-                    terrains[index2].gameObject.transform.position = position;
+                    terrain.transform.position = position;
                 }
-                else if (((SurfaceController)terrains[index2].gameObject.GetComponent(typeof(SurfaceController))).type == SurfaceType.speed)
+                else if (((SurfaceController)terrain.GetComponent(typeof(SurfaceController))).type == SurfaceType.speed)
                 {
-                    num2 = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range(0, 1f);
+                    share = (size - this.settings.surfaces[1].sizeMin) / (this.settings.surfaces[1].sizeMax - this.settings.surfaces[1].sizeMin) * UnityEngine.Random.Range(0, 1f);
                     // Speed surfaces are pushed away from the centre toward the nearer top or
                     // bottom edge, by up to the full gap to worldHeight/2.
-                    newY = Mathf.Sign(terrains[index2].gameObject.transform.position.y) * (Mathf.Abs(terrains[index2].gameObject.transform.position.y) + num2 * (this.settings.worldHeight / 2 - Mathf.Abs(terrains[index2].gameObject.transform.position.y)));
-                    position = terrains[index2].gameObject.transform.position;
+                    newY = Mathf.Sign(terrain.transform.position.y) * (Mathf.Abs(terrain.transform.position.y) + share * (this.settings.worldHeight / 2 - Mathf.Abs(terrain.transform.position.y)));
+                    position = terrain.transform.position;
                     position.y = newY;
-                    terrains[index2].gameObject.transform.position = position;
+                    terrain.transform.position = position;
                 }
             }
         }
@@ -736,12 +645,9 @@ public class Director : MonoBehaviour
         this.gameObject.AddComponent(typeof(ShuffleBag));
         this.shuffleBag = (ShuffleBag)this.gameObject.GetComponent(typeof(ShuffleBag));
         this.tournamentPowerUps.Clear();
-        int index;
-        int index2 = 0;
-        PowerUp[] powerUps = this.settings.powerUps;
         // Only power-ups marked live go in the bag, each with weight 1.
-        for (int powerUpCount = powerUps.Length; index2 < powerUpCount; ++index2) if (powerUps[index2].live) this.shuffleBag.Add(powerUps[index2], 1);
-        for (index = 1; index <= amountOfPowerupsInARace; ++index) this.tournamentPowerUps.Add(this.shuffleBag.Next() as PowerUp);
+        foreach (PowerUp powerUp in this.settings.powerUps) if (powerUp.live) this.shuffleBag.Add(powerUp, 1);
+        for (int index = 1; index <= amountOfPowerupsInARace; ++index) this.tournamentPowerUps.Add(this.shuffleBag.Next() as PowerUp);
     }
 
     public virtual GameObject[] GetPlayers()
@@ -751,20 +657,14 @@ public class Director : MonoBehaviour
 
     public virtual void ExplodeOtherPlayers(int index)
     {
-        GameObject[] players = this.GetPlayers();
-        PlayerController playerController;
-        GameObject burst;
-        int index2 = 0;
-        GameObject[] playerList = players;
-        int playerCount = playerList.Length;
-        for (; index2 < playerCount; ++index2)
+        foreach (GameObject player in this.GetPlayers())
         {
-            playerController = (PlayerController)playerList[index2].GetComponent(typeof(PlayerController));
+            PlayerController playerController = (PlayerController)player.GetComponent(typeof(PlayerController));
             if (playerController.index != index)
             {
-                burst = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/playerBurst", typeof(GameObject)), playerList[index2].transform.position, Quaternion.identity);
-                playerList[index2].SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
-                this.DestroyPlayer(playerList[index2]);
+                GameObject burst = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("prefabs/playerBurst", typeof(GameObject)), player.transform.position, Quaternion.identity);
+                player.SendMessage("CleanUp", SendMessageOptions.DontRequireReceiver);
+                this.DestroyPlayer(player);
                 UnityEngine.Object.Destroy(burst, 1);
             }
         }
@@ -775,8 +675,8 @@ public class Director : MonoBehaviour
     {
         // World height stays fixed and width follows the screen aspect. Example: height 100 on a
         // 1920x1080 screen gives width about 177.8.
-        float num = this.settings.worldHeight / Screen.height;
-        this.settings.worldWidth = Screen.width * num;
+        float unitsPerPixel = this.settings.worldHeight / Screen.height;
+        this.settings.worldWidth = Screen.width * unitsPerPixel;
         UnityEngine.Debug.Log("world width:" + this.settings.worldWidth + " worldHeight:" + this.settings.worldHeight);
     }
 
@@ -786,10 +686,7 @@ public class Director : MonoBehaviour
         // load levels from the old tournament.
         this.StopAllCoroutines();
         this.CancelInvoke("DoCountDownClick");
-        int index = 0;
-        int[] scores = this.playerScores;
-        int scoreCount = scores.Length;
-        for (; index < scoreCount; ++index) scores[index] = 0;
+        for (int index = 0; index < this.playerScores.Length; ++index) this.playerScores[index] = 0;
         this.tournamentWinner = null;
         this.raceNumber = 0;
         this.gameState = "FirstRace";
@@ -799,7 +696,7 @@ public class Director : MonoBehaviour
 
     public virtual void JoystickTwoTriggersPressed()
     {
-        UnityEngine.Debug.Log((object)"JoystickTwoTriggersPressed message received");
+        UnityEngine.Debug.Log("JoystickTwoTriggersPressed message received");
         this.StartTournament();
     }
 

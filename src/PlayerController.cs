@@ -128,7 +128,7 @@ public class PlayerController : MonoBehaviour
                     // fields are overwritten.
                     if (currentTerrainTemplate != null && currentTerrainType != SurfaceType.neutral && currentTerrainController.useTerrainSplats)
                     {
-                        GameObject newSplat = (GameObject)((GameObject)Instantiate((GameObject)Resources.Load("prefabs/terrainSplat", typeof(GameObject)), new Vector3(transform.position.x, transform.position.y, transform.position.z + 10), Quaternion.identity));
+                        GameObject newSplat = (GameObject)Instantiate((GameObject)Resources.Load("prefabs/terrainSplat", typeof(GameObject)), new Vector3(transform.position.x, transform.position.y, transform.position.z + 10), Quaternion.identity);
                         ((ParticleSystem)newSplat.GetComponent(typeof(ParticleSystem))).renderer.material.color = currentTerrainTemplate.color;
                     }
                     
