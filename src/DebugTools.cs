@@ -25,22 +25,22 @@ public class DebugTools : MonoBehaviour {
     public virtual void DisplaySpeedometers() {
         if (settings.displaySpeedometers) {
             var players = GameObject.FindGameObjectsWithTag("Player");
-            for (int num = 0; num < players.Length; num++) {
-                var obj = Instantiate(settings.labelPrefab, players[num].transform.position, Quaternion.identity) as GameObject;
+            for (int i = 0; i < players.Length; i++) {
+                var obj = Instantiate(settings.labelPrefab, players[i].transform.position, Quaternion.identity) as GameObject;
                 obj.tag = "Speedometer";
                 obj.guiText.text = "Test";
                 obj.AddComponent(typeof(Speedometer));
                 var speedometer = obj.GetComponent(typeof(Speedometer)) as Speedometer;
                 // Each speedometer is tied to one player object, so a player present twice gets
                 // two readouts.
-                speedometer.player = players[num];
+                speedometer.player = players[i];
             }
         } else {
             // Turning the setting off removes every object tagged Speedometer, including ones not
             // made here.
             var speedometers = GameObject.FindGameObjectsWithTag("Speedometer");
-            for (int num = 0; num < speedometers.Length; num++) {
-                Destroy(speedometers[num]);
+            for (int i = 0; i < speedometers.Length; i++) {
+                Destroy(speedometers[i]);
             }
         }
     }
@@ -48,13 +48,13 @@ public class DebugTools : MonoBehaviour {
     public virtual void DisplayPowerUps() {
         if (settings.displayPowerUps) {
             GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
-            for (int num = 0; num < players.Length; num++) {
-                GameObject obj = Instantiate(settings.labelPrefab, players[num].transform.position, Quaternion.identity) as GameObject;
+            for (int i = 0; i < players.Length; i++) {
+                GameObject obj = Instantiate(settings.labelPrefab, players[i].transform.position, Quaternion.identity) as GameObject;
                 obj.tag = "PowerUpLabel";
                 obj.guiText.text = "Test";
                 obj.AddComponent(typeof(PowerUpLabel));
                 var powerUpLabel = obj.GetComponent(typeof(PowerUpLabel)) as PowerUpLabel;
-                powerUpLabel.player = players[num];
+                powerUpLabel.player = players[i];
             }
         } else {
             GameObject[] labels = GameObject.FindGameObjectsWithTag("PowerUpLabel");

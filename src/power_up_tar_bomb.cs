@@ -83,11 +83,11 @@ public class power_up_tar_bomb : ProjectilePowerUp
             UnityEngine.AudioSource.PlayClipAtPoint(this.activateSound, UnityEngine.Camera.main.transform.position, 0.1f);
             this.tarBomb = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/TarBombWrapper", typeof(UnityEngine.GameObject)));
             this.tarBomb.transform.position = this.gameObject.transform.position;
-            UnityEngine.Vector3 vector3 = this.targetPoint;
+            UnityEngine.Vector3 lookTarget = this.targetPoint;
             // The target is flattened to the bomb's own z so LookAt turns it only within the play
             // plane.
-            vector3.z = this.tarBomb.transform.position.z;
-            this.tarBomb.transform.LookAt(vector3);
+            lookTarget.z = this.tarBomb.transform.position.z;
+            this.tarBomb.transform.LookAt(lookTarget);
             TarBomb tarBomb = (TarBomb)this.tarBomb.GetComponent(typeof(TarBomb));
             tarBomb.setSpeed(this.speed);
             this.launchBlast = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load("power_ups/tar_bomb/LaunchBlast", typeof(UnityEngine.GameObject)));
@@ -95,10 +95,9 @@ public class power_up_tar_bomb : ProjectilePowerUp
             // draws in front of the player.
             this.launchBlast.transform.position = this.transform.position + this.transform.forward * 5;
             this.launchBlast.transform.rotation = this.gameObject.transform.rotation;
-            float z1 = this.gameObject.transform.position.z - 1;
-            UnityEngine.Vector3 vector = this.launchBlast.transform.position;
-            vector.z = z1;
-            this.launchBlast.transform.position = vector;
+            UnityEngine.Vector3 position = this.launchBlast.transform.position;
+            position.z = this.gameObject.transform.position.z - 1;
+            this.launchBlast.transform.position = position;
             // A use is spent at launch, not at detonation.
             --this.usesRemaining;
         }
